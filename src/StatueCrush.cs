@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+
+public class StatueCrush : MonoBehaviour {
+    public GameObject crushFX;
+
+    Collider2D[] colliders;
+
+    void Awake() {
+        colliders = GetComponentsInChildren<Collider2D>();
+    }
+
+    /// <summary>
+    /// The short delay lets the hit settle; the collider is checked afterwards and may be gone by
+    /// then.
+    /// </summary>
+    IEnumerator OnTriggerEnter2D(Collider2D coll) {
+        yield return new WaitForSeconds(0.1f);
+
+        if (coll.gameObject.CompareTag("CoinTrigger") || coll.gameObject.CompareTag("Ground")) {
+            crushFX.SetActive(true);
+            GetComponent<SpriteRenderer>().enabled = false;
+            for(int i=0; i<colliders.Length; i++) {
+                colliders[i].enabled = false;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Restores the unbroken statue whenever it is disabled so pooled or reset sections show it
+    /// again.
+    /// </summary>
+    void OnDisable() {
+        GetComponent<SpriteRenderer>().enabled = true;
+        for(int i=0; i<colliders.Length; i++) {
+            colliders[i].enabled = true;
+        }
+        crushFX.SetActive(false);
+    }
+}
