@@ -30,7 +30,7 @@ public class ActivateParticle : MonoBehaviour {
             }
             // hasSpawned makes the effect fire once per enable, and only for the player car while
             // it is alive.
-            if (playerController.controlType==CarController.ControllerType.player && !GameManager.instance.isDead && !hasSpawned)
+            if (playerController.controlType==CarController.ControlType.PLAYER && !GameManager.instance.isDead && !hasSpawned)
             {
                 crackerAudio = GetComponent<AudioSource>();
                 // The saved integer sets the volume directly, so 0 mutes and 1 plays at full

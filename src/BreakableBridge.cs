@@ -6,7 +6,7 @@ public class BreakableBridge : MonoBehaviour
 {
     public Rigidbody2D[] bridgeParts;
 
-    private List<BridgeLocation> brokenBridge = new List<BridgeLocation>();
+    private List<RigidBodyLocation> brokenBridge = new List<RigidBodyLocation>();
 
     void OnEnable()
     {
@@ -19,7 +19,7 @@ public class BreakableBridge : MonoBehaviour
         {
             bridgeParts[i].bodyType = RigidbodyType2D.Kinematic;
 
-            BridgeLocation tempLocation = new BridgeLocation(bridgeParts[i].transform.localPosition, bridgeParts[i].transform.localRotation);
+            RigidBodyLocation tempLocation = new RigidBodyLocation(bridgeParts[i].transform.localPosition, bridgeParts[i].transform.localRotation);
 
             brokenBridge.Add(tempLocation);
         }
@@ -34,7 +34,7 @@ public class BreakableBridge : MonoBehaviour
             bridgeParts[i].bodyType = RigidbodyType2D.Kinematic;
 
             // Needs OnEnable to have recorded one location per part in the same order.
-            BridgeLocation tempLocation = brokenBridge[i];
+            RigidBodyLocation tempLocation = brokenBridge[i];
 
             bridgeParts[i].transform.localPosition = tempLocation.position;
             bridgeParts[i].transform.localRotation = tempLocation.rotation;

@@ -8,7 +8,7 @@ public class BridgeDevideReset : MonoBehaviour
 
     public GameObject breakablepart;
 
-    private List<BridgeDevideLocation> brokenBridge = new List<BridgeDevideLocation>();
+    private List<RigidBodyLocation> brokenBridge = new List<RigidBodyLocation>();
 
 
     void OnEnable()
@@ -21,7 +21,7 @@ public class BridgeDevideReset : MonoBehaviour
         {
             bridgeParts[i].bodyType = RigidbodyType2D.Kinematic;
 
-            BridgeDevideLocation tempLocation = new BridgeDevideLocation(bridgeParts[i].transform.localPosition, bridgeParts[i].transform.localRotation);
+            RigidBodyLocation tempLocation = new RigidBodyLocation(bridgeParts[i].transform.localPosition, bridgeParts[i].transform.localRotation);
 
             brokenBridge.Add(tempLocation);
 
@@ -42,7 +42,7 @@ public class BridgeDevideReset : MonoBehaviour
             // Made kinematic before moving them back so physics does not fight the restored pose.
             bridgeParts[i].bodyType = RigidbodyType2D.Kinematic;
 
-            BridgeDevideLocation tempLocation = brokenBridge[i];
+            RigidBodyLocation tempLocation = brokenBridge[i];
 
             bridgeParts[i].transform.localPosition = tempLocation.position;
             bridgeParts[i].transform.localRotation = tempLocation.rotation;

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SydaTec.NAZARASDK;
-using SydaTec.NAZARASDK.Ads;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -434,12 +432,12 @@ public class CharacterSelection : MonoBehaviour
 			else if (dailyBonusOn)
 			{
 				// Settings also sets dailyBonusOn, so back from settings ends up here too.
-				GetComponent<MainMenuCanvasControl>().ShowThemeSelection();
+				GetComponent<UIController>().Themes();
 				DailyBonusOff();
 			}
 			else if (IAPOn)
 			{
-				GetComponent<MainMenuCanvasControl>().ShowThemeSelection();
+				GetComponent<UIController>().Themes();
 				InAppOff();
 			}
 		}

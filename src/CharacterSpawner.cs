@@ -54,7 +54,7 @@ public class CharacterSpawner : MonoBehaviour
 
         CarController carController = GetComponent<CarController>();
 
-        if (carController.controlType == CarController.ControlType.PLAYER1)
+        if (carController.controlType == CarController.ControlType.PLAYER)
         {
             if (selectCharacter.characters[0] == true)
             {

@@ -68,7 +68,7 @@ public class DeadTrigger : MonoBehaviour {
 					}
 				}
 
-			} else if (carController.controlType == CarController.ControlType.Keyboard)
+			} else if (carController.controlType == CarController.ControlType.PLAYER)
             {
 				if(!manager.levelCompleted)
 				{

@@ -180,7 +180,7 @@ public class GameManager : MonoBehaviour
     //==========
     public void CarEngineUpgrade()
     {
-        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Resume();
+        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
         // Each upgrade taken moves the next video offer 4 milestones further on.
         upgradePoint += 4;
         NSDKLoaded = false;
@@ -189,7 +189,7 @@ public class GameManager : MonoBehaviour
     }
     public void CarSpeedUpgrade()
     {
-        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Resume();
+        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
         upgradePoint += 4;
         NSDKLoaded = false;
         speedUpgradeID = ++speedUpgradeID;
@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
     }
     public void CarComboUpgrade()
     {
-        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Resume();
+        GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
         upgradePoint += 4;
         NSDKLoaded = false;
         // Both called methods add 4 more, so a combo upgrade moves upgradePoint by 12 in all.
@@ -548,7 +548,7 @@ public class GameManager : MonoBehaviour
         {
             if (player != null)
             {
-                if (playercontroller.controlType == CarController.ControlType.Stable && !levelCompleted)
+                if (playercontroller.controlType == CarController.ControlType.PLAYER && !levelCompleted)
                 {
                     if (player.position.x < 200)
                     {
@@ -777,11 +777,11 @@ public class GameManager : MonoBehaviour
                 else if (!quit)
                 {
                     quit = true;
-                    GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Pausing();
+                    GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Paused();
                 }
                 else
                 {
-                    GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Resume();
+                    GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
                     quit = false;
                 }
             }
@@ -798,12 +798,12 @@ public class GameManager : MonoBehaviour
             else if (levelCompleted)
             {
                 GameObject.FindGameObjectWithTag("GameController").GetComponent<LoadingScenes>().HomeMenu();
-                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Exit();
+                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
             }
             else
             {
                 GameObject.FindGameObjectWithTag("GameController").GetComponent<LoadingScenes>().HomeMenu();
-                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Exit();
+                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
             }
         }
     }
@@ -822,7 +822,7 @@ public class GameManager : MonoBehaviour
             if (!isDead && !fuelFinished && !NAD.instance.isBackFromInterstitial && gameStarted && !LevelCompleteScript.instance.CompleteLevel)
             {
                 quit = true;
-                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<Pause>().Pausing();
+                GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Paused();
                 TDLog_uploadEventsTD();
             }
             else

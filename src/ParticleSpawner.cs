@@ -31,7 +31,7 @@ public class ParticleSpawner : MonoBehaviour
 
             // Fires only for keyboard-controlled, living cars. Nothing in this class sets
             // hasSpawned back to false, so each instance fires once.
-            if (playerController.controlType == ControlType.Keyboard && !GameManager.instance.isDead && !hasSpawned)
+            if (playerController.controlType == CarController.ControlType.PLAYER && !GameManager.instance.isDead && !hasSpawned)
             {
                 crackerAudio = GetComponent<AudioSource>();
                 // CoinAudio is an integer, so volume is silent at 0 or full at 1 or above.

@@ -32,6 +32,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+        public static void DestroyObject(Object obj) => Engine.Destroy(obj, 0);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj is Component c ? c.gameObject : obj as GameObject;

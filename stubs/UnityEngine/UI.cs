@@ -1,0 +1,164 @@
+// Stand-in for Unity's UI modules (UnityEngine.Events, UnityEngine.EventSystems, UnityEngine.UI):
+// plain state holders for graphics, buttons, toggles, sliders and canvases, events with listeners,
+// and selection through the EventSystem, which sends OnSelect to the selected object's handlers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>
+    /// Listeners, added in code (the host adds those a scene would wire in the editor the same way).
+    /// Serializable, so an instantiated clone gets its own list holding the same listeners.
+    /// </summary>
+    [Serializable]
+    public class UnityEventBase
+    {
+        internal class Listener { internal Delegate call; }
+        [SerializeField] List<Listener> listeners = new List<Listener>();
+        internal void Add(Delegate call) => listeners.Add(new Listener { call = call });
+        public void RemoveAllListeners() => listeners.Clear();
+        protected void Call(params object[] args)
+        {
+            foreach (var l in listeners.ToList()) l.call.DynamicInvoke(args);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void Invoke() => Call();
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void Invoke(T0 arg0) => Call(arg0);
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+        internal readonly EventSystem eventSystem;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public class UIBehaviour : Behaviour
+    {
+        public bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        /// <summary>The first enabled EventSystem on an active object.</summary>
+        public static EventSystem current => Engine.ActiveComponents().OfType<EventSystem>().FirstOrDefault();
+        [NonSerialized] GameObject selected;
+        public GameObject currentSelectedGameObject => selected;
+
+        /// <summary>Selects the object and sends OnSelect to its enabled ISelectHandler components.</summary>
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (selected == this.selected) return;
+            this.selected = selected;
+            if (selected == null) return;
+            var data = new BaseEventData(this);
+            foreach (var h in selected.GetComponents<ISelectHandler>())
+                if (h is Behaviour b && b.isActiveAndEnabled)
+                    try { h.OnSelect(data); }
+                    catch (Exception ex) { Debug.LogException(ex); }
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public bool preserveAspect;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Selectable : UIBehaviour, ISelectHandler
+    {
+        public bool interactable = true;
+        public bool IsInteractable() => interactable;
+        /// <summary>Makes this the EventSystem's selection; nothing happens without an EventSystem.</summary>
+        public void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
+        public virtual void OnSelect(BaseEventData eventData) { }
+    }
+
+    public class Button : Selectable, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>A press: onClick runs when the button is active and interactable.</summary>
+        public void OnSubmit(BaseEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] bool m_IsOn = true;
+        public bool isOn
+        {
+            get => m_IsOn;
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float minValue, maxValue = 1;
+        [SerializeField] float m_Value;
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+    }
+}
+
+namespace UnityEngine
+{
+    public class Canvas : Behaviour { }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+    }
+
+    /// <summary>Anchors taken as together at the parent's pivot, so anchoredPosition is the local position.</summary>
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(localPosition.x, localPosition.y);
+            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+        }
+    }
+}
