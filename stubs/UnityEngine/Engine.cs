@@ -328,7 +328,7 @@ namespace UnityEngine
         }
 
         internal static bool Serialized(FieldInfo f, bool engineType) =>
-            !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && (engineType || f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (engineType || f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
