@@ -19,6 +19,7 @@ public class EmptyPersistent : MonoBehaviour
 
     private void Awake()
     {
+        loading = GetComponent<CanvasGroup>();
         // Loading starts as soon as this object awakes, once LoadAfterWait's delay has passed.
         StartCoroutine(LoadAfterWait("Level" + PlayerPrefs.GetInt("SelectedLevel").ToString()));
     }

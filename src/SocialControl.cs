@@ -31,6 +31,7 @@ public class SocialControl : MonoBehaviour
 
     public void ButtonTakeScreenShotAndShare()
     {
+        StartCoroutine(TakeScreenShotAndShareMedia());
     }
 
     public void ButtonBackToGame()

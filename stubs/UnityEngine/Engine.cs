@@ -256,14 +256,15 @@ namespace UnityEngine
             if (obj) pendingDestroy.Add((obj, Time.time + t));
         }
 
-        internal static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj, bool disabled = false)
         {
             if (!obj) return;
             if (obj is GameObject go)
             {
-                foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToList()) DestroyComponent(c, active);
+                // As in Unity, the whole hierarchy gets OnDisable before any part of it is destroyed.
+                if (!disabled && go.activeInHierarchy) Walk(go, false);
+                foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject, true);
+                foreach (var c in go.components.ToList()) DestroyComponent(c, false);
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 roots.Remove(go);
                 go.destroyed = true;
