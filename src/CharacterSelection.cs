@@ -290,10 +290,10 @@ public class CharacterSelection : MonoBehaviour
 	/// </summary>
 	private void SelectPlayerSettings(int p)
 	{
-		PlayerPrefs.SetInt("PlayerID", p);
+		PlayerPrefs.SetInt("CharacterID", p);
 		PlayerPrefs.SetInt("PlayerDressID", p);
 		PlayerPrefs.SetInt("DressColorID", p);
-		playerID = PlayerPrefs.GetInt("PlayerID");
+		playerID = PlayerPrefs.GetInt("CharacterID");
 		dressID = PlayerPrefs.GetInt("PlayerDressID");
 		dressColorID = PlayerPrefs.GetInt("DressColorID");
 		// The shapes and name refresh 0.15 s later, not in this frame.

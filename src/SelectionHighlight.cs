@@ -22,11 +22,12 @@ public class SelectionHighlight : MonoBehaviour, ISelectHandler
 
     public void OnSelect(BaseEventData eventData)
     {
-       
+        MoveHighlight();
+        if (buttonToPressOnSelection != null) StartCoroutine(SelectChild(buttonToPressOnSelection));
     }
     public void MoveHighlight() 
     {
-        
+        PointerControl.MoveTo(rectTransform, bgSprite, bgColor, sizeMultiplier);
     }
 
 

@@ -116,12 +116,12 @@ namespace UnityEngine
         {
             bool now = go.activeInHierarchy;
             if (before == now || building) return;
-            Walk(go, now);
+            Walk(go, now, true);
         }
 
-        static void Walk(GameObject go, bool now)
+        static void Walk(GameObject go, bool now, bool root = false)
         {
-            if (!go.activeSelf) return;
+            if (!go.activeSelf && !root) return;
             foreach (var c in go.components.ToList())
             {
                 if (now) Wake(c);
