@@ -1,0 +1,180 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GhostTests
+{
+    static string Replay => Application.persistentDataPath + "/AI/VillageTheme_player.replay";
+
+    static GameManager Level()
+    {
+        Game.Reset();
+        Debug.errors.Clear();
+        return Game.StartLevel();
+    }
+
+    static SN_InputData DriveAndPressReturn(float seconds)
+    {
+        CarInput.instance.Gas();
+        Game.Run(seconds);
+        EngineHost.PressKey(KeyCode.Return);
+        EngineHost.Step();
+        return JsonUtility.FromJson<SN_InputData>(File.ReadAllText(Replay));
+    }
+
+    [Fact]
+    public void RiderUnderThePlayerCarIsCapturedUntilDeath()
+    {
+        var game = Level();
+        var car = Object.Instantiate(StartPoint.instance.cars[1]);
+        var body = car.transform.Find("Body");
+        var rider = new GameObject("Rider").AddComponent<SN_CharacterBody>();
+        rider.transform.SetParent(body);
+        LevelScene.Fill(rider);
+        rider.knee.localRotation = Quaternion.Euler(0, 0, 30);
+        var data = car.AddComponent<SN_DataManager>();
+        data.carRoot = car.transform;
+        data.carBody = body;
+        data.carFrontWheel = car.transform.Find("Wheels/FrontWheel");
+        data.carRearWheel = car.transform.Find("Wheels/BackWheel");
+        body.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+
+        Game.Run(1);
+        game.StartDead();
+        Game.Run(0.2f);
+
+        var run = JsonUtility.FromJson<SN_CarData>(File.ReadAllText(Application.persistentDataPath + "/player.replay"));
+        Assert.Empty(Debug.errors);
+        Assert.InRange(run.carBodyPosition.Count, 10, 11);
+        Assert.True(run.carBodyPosition[9].x > run.carBodyPosition[0].x + 5);
+        Assert.Equal(rider.knee.localRotation, run.knee[9]);
+    }
+
+    [Fact]
+    public void GhostReplaysTheFileAndRemovesItselfWithoutIt()
+    {
+        Game.Reset();
+        Debug.errors.Clear();
+        var run = new SN_CarData { carRootPosition = new Vector2(5, 1) };
+        for (int i = 0; i < 3; i++)
+        {
+            run.carBodyPosition.Add(new Vector2(i, 0));
+            run.frontWheelPosition.Add(new Vector2(i + 1, i));
+            run.rearWheelPosition.Add(new Vector2(i - 1, i));
+            var pose = Quaternion.Euler(0, 0, 10 * i);
+            foreach (var list in new[] { run.carBodyRotation, run.frontWheelRotation, run.rearWheelRotation, run.hip, run.head, run.shoulder, run.elbow, run.wrist, run.thigh, run.knee, run.foot })
+                list.Add(pose);
+        }
+        File.WriteAllText(Application.persistentDataPath + "/player.replay", JsonUtility.ToJson(run));
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var rider = new GameObject("Rider");
+        rider.transform.SetParent(prefabs.transform);
+        LevelScene.Fill(rider.AddComponent<SN_CharacterBody>());
+
+        GameObject Ghost()
+        {
+            var ghost = new GameObject("Ghost");
+            ghost.SetActive(false);
+            var player = ghost.AddComponent<SN_ReplayPlayer>();
+            LevelScene.Fill(player);
+            player.carFrontWheel.gameObject.AddComponent<SpriteRenderer>();
+            player.carRearWheel.gameObject.AddComponent<SpriteRenderer>();
+            var spawner = new GameObject("RiderSpawner").AddComponent<SN_GhostCharacterSpawner>();
+            spawner.transform.SetParent(ghost.transform);
+            spawner.characters = new[] { rider };
+            LevelScene.Fill(spawner);
+            ghost.SetActive(true);
+            return ghost;
+        }
+        var ghost = Ghost();
+        Game.Run(0.5f);
+
+        var replay = ghost.GetComponent<SN_ReplayPlayer>();
+        Assert.Empty(Debug.errors);
+        Assert.Equal(new Vector3(5, 1, -0.2f), replay.carRoot.position);
+        Assert.Equal(new Vector3(2, 0, 0), replay.carBody.position);
+        Assert.Equal(new Vector3(3, 2, 0), replay.carFrontWheel.position);
+        Assert.Equal(run.foot[2], ghost.GetComponentInChildren<SN_CharacterBody>().foot.localRotation);
+
+        File.Delete(Application.persistentDataPath + "/player.replay");
+        ghost = Ghost();
+        EngineHost.Step();
+        Assert.False(ghost);
+        Assert.Contains("FileNotFoundException", Assert.Single(Debug.errors));
+    }
+
+    [Fact]
+    public void PlayersInputsAndLast40mAreRecordedUntilReturn()
+    {
+        Level();
+        var run = DriveAndPressReturn(6);
+
+        float x = Game.PlayerCar.position.x;
+        Assert.Empty(Debug.errors);
+        Assert.Equal(new[] { "Acceleration" }, run.methodName);
+        Assert.Single(run.currentPosition);
+        Assert.Equal(Mathf.Floor(x), run.distance);
+        Assert.InRange(run.lastMomentPosition[0].x, x - 40, x - 39);
+        Assert.Equal(x, run.lastMomentPosition[^1].x, 0.5f);
+    }
+
+    [Fact]
+    public void ReplayIsOnlyOverwrittenByABetterRun()
+    {
+        foreach (var saved in new[] { 500f, 10f })
+        {
+            Level();
+            PlayerPrefs.SetFloat("VillageTheme_BestScore", 500);
+            Directory.CreateDirectory(Path.GetDirectoryName(Replay));
+            File.WriteAllText(Replay, JsonUtility.ToJson(new SN_InputData { distance = saved }));
+            var run = DriveAndPressReturn(2);
+            Assert.Empty(Debug.errors);
+            Assert.Equal(saved == 500 ? 500 : Mathf.Floor(Game.PlayerCar.position.x), run.distance);
+        }
+    }
+
+    [Fact]
+    public void RecordingModeKeepsTheFuelAndNoPath()
+    {
+        var toggle = new GameObject("Recording").AddComponent<Toggle>();
+        var recording = toggle.gameObject.AddComponent<ToggleRecording>();
+        recording.RecordingToggle(toggle);
+        try
+        {
+            var game = Level();
+            var run = DriveAndPressReturn(3);
+
+            Assert.Empty(Debug.errors);
+            Assert.Equal(100, game.TotalFuel);
+            Assert.Equal(new[] { "Acceleration" }, run.methodName);
+            Assert.Empty(run.lastMomentPosition);
+        }
+        finally
+        {
+            toggle.isOn = false;
+            recording.RecordingToggle(toggle);
+        }
+        Assert.False(SN_Persistent.isRecordingMode);
+    }
+
+    [Fact]
+    public void PreviousRunCarLooksLikeAGhostAndStarts()
+    {
+        Level();
+        var car = Object.Instantiate(StartPoint.instance.cars[1], new Vector3(0, -20, 0), Quaternion.identity);
+        var ai = car.GetComponentInChildren<SN_AIPlayer>();
+        ai.carController.controlType = CarController.ControlType.AI;
+        ai.StartPreviousReplayCar(JsonUtility.ToJson(new SN_InputData()));
+
+        var loader = car.GetComponentInChildren<CarCustomizationLoader>();
+        Assert.Equal(ai.bwMat, loader.FrontWheel.sharedMaterial);
+        Assert.Equal("GhostVehicle", loader.BackWheel.sortingLayerName);
+        Game.Run(1.9f);
+        Assert.Equal(0, ai.transform.position.x);
+        Game.Run(1);
+        Assert.True(ai.transform.position.x > 1);
+        Assert.Empty(Debug.errors);
+    }
+}
