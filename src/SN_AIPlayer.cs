@@ -118,6 +118,7 @@ public class SN_AIPlayer : MonoBehaviour
     {
         aiType = AIType.PREVIOUS_PLAY;
         json = _json;
+        carData = JsonUtility.FromJson<SN_InputData>(json);
         StartCoroutine(PlayGhostCar());
 
         // Ghost look: black-and-white material and the GhostVehicle sorting layer; needs a

@@ -262,8 +262,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToList()) DestroyComponent(c, active);
+                if (go.activeInHierarchy) foreach (var c in go.components.ToList()) if (c is Behaviour b && b.enabled && c.awoken) Send(c, "OnDisable");
+                foreach (var c in go.components.ToList()) DestroyComponent(c, false);
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 roots.Remove(go);
                 go.destroyed = true;
