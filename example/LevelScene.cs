@@ -54,6 +54,7 @@ public static class LevelScene
         startPoint.friendsCarAmount = 1;
         startPoint.playersName.AddRange(new[] { "Storm", "Lucy", "Flame" });
 
+        Make("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         var canvas = Make("Canvas", null, "UIcanvas");
         Fill(canvas.AddComponent<UIController>());
         Fill(canvas.AddComponent<SocialControl>());
@@ -67,6 +68,7 @@ public static class LevelScene
         manager.shop = shop;
         manager.youWinMenu = Make("YouWinMenu", manager.gameObject);
         manager.youWinMenu.SetActive(false);
+        manager.winCanvas = manager.youWinMenu.AddComponent<ScreenItem>();
         Fill(Make("WinMenuGRP", manager.youWinMenu).AddComponent<WinGame>());
         manager.winHome = Make("WinHome", manager.gameObject);
         Make("HomeButton", manager.winHome).AddComponent<Button>();
@@ -256,6 +258,8 @@ public static class LevelScene
         if (name == "") return type;
         var go = Make(name, owner.gameObject);
         if (typeof(LeanLocalizedText).IsAssignableFrom(type)) go.AddComponent<TextMeshProUGUI>();
-        return go.AddComponent(type);
+        var component = go.AddComponent(type);
+        if (component is AudioSource source) source.clip = AudioClip.Create(name, 44100, 1, 44100, false);
+        return component;
     }
 }

@@ -175,12 +175,13 @@ namespace UnityEngine
                 if (t.owner) Send(t.owner, t.method);
             }
             foreach (var m in Running()) if (started.Contains(m)) Send(m, "LateUpdate");
-            RunCoroutines(true);
+            // As in Unity, destroys are done before rendering, so before the end-of-frame waits.
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
             {
                 pendingDestroy.Remove(d);
                 DestroyNow(d.obj);
             }
+            RunCoroutines(true);
             LoadPending();
             all.RemoveAll(c => c.destroyed);
             started.RemoveWhere(m => m.destroyed);
@@ -261,12 +262,13 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
+                // As in Unity, the whole hierarchy is disabled before any part of it is destroyed.
+                if (go.activeInHierarchy) Walk(go, false);
+                go.destroyed = true;
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToList()) DestroyComponent(c, active);
+                foreach (var c in go.components.ToList()) DestroyComponent(c, false);
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 roots.Remove(go);
-                go.destroyed = true;
             }
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c)
