@@ -175,12 +175,13 @@ namespace UnityEngine
                 if (t.owner) Send(t.owner, t.method);
             }
             foreach (var m in Running()) if (started.Contains(m)) Send(m, "LateUpdate");
-            RunCoroutines(true);
+            // As in Unity, destroys are done before rendering, so before the end-of-frame waits.
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
             {
                 pendingDestroy.Remove(d);
                 DestroyNow(d.obj);
             }
+            RunCoroutines(true);
             LoadPending();
             all.RemoveAll(c => c.destroyed);
             started.RemoveWhere(m => m.destroyed);
