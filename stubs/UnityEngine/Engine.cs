@@ -116,12 +116,13 @@ namespace UnityEngine
         {
             bool now = go.activeInHierarchy;
             if (before == now || building) return;
-            Walk(go, now);
+            Walk(go, now, true);
         }
 
-        static void Walk(GameObject go, bool now)
+        /// <summary>The changed object itself is walked even when it was just made inactive; inactive children are skipped.</summary>
+        static void Walk(GameObject go, bool now, bool changed = false)
         {
-            if (!go.activeSelf) return;
+            if (!go.activeSelf && !changed) return;
             foreach (var c in go.components.ToList())
             {
                 if (now) Wake(c);
@@ -256,14 +257,15 @@ namespace UnityEngine
             if (obj) pendingDestroy.Add((obj, Time.time + t));
         }
 
-        internal static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj, bool disabled = false)
         {
             if (!obj) return;
             if (obj is GameObject go)
             {
-                foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                bool active = go.activeInHierarchy;
-                foreach (var c in go.components.ToList()) DestroyComponent(c, active);
+                // As in Unity, the whole hierarchy gets OnDisable before any of its components is destroyed.
+                if (!disabled && go.activeInHierarchy) Walk(go, false, true);
+                foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject, true);
+                foreach (var c in go.components.ToList()) DestroyComponent(c, false);
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 roots.Remove(go);
                 go.destroyed = true;
