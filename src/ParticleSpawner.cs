@@ -29,7 +29,7 @@ public class ParticleSpawner : MonoBehaviour
         {
             playerController = other.gameObject.GetComponentInParent<CarController>();
 
-            // Fires only for keyboard-controlled, living cars. Nothing in this class sets
+            // Fires only for the player's living car. Nothing in this class sets
             // hasSpawned back to false, so each instance fires once.
             if (playerController.controlType == CarController.ControlType.PLAYER && !GameManager.instance.isDead && !hasSpawned)
             {

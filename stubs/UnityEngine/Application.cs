@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         public int value;
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(ProjectSettings.Layers, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < ProjectSettings.Layers.Length ? ProjectSettings.Layers[layer] : "";
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
@@ -47,20 +46,15 @@ namespace UnityEngine
         public static readonly List<string> errors = new List<string>();
         public static void Log(object message) { if (echo) Console.WriteLine(message); }
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) { errors.Add(message?.ToString()); Log(message); }
         public static void LogException(Exception e) { errors.Add(e.ToString()); Console.Error.WriteLine(e); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, A, B, D, S, W }
+    public enum KeyCode { None, Escape, Space, Return }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.down.Contains(KeyCode.Mouse0);
-        public static Vector3 mousePosition;
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
@@ -86,8 +80,6 @@ namespace UnityEngine
         public static string version = "1.0";
         public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
         public static bool isQuitting { get; private set; }
-        public static void OpenURL(string url) => opened.Add(url);
-        public static readonly List<string> opened = new List<string>();
         /// <summary>Sends OnApplicationQuit to every running script and saves the preferences.</summary>
         public static void Quit()
         {
@@ -163,8 +155,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => Store.ContainsKey(key);
         public static void DeleteKey(string key) => Store.Remove(key);
         public static void DeleteAll() { store = new Dictionary<string, object>(); if (File.Exists(FilePath)) File.Delete(FilePath); }
-        /// <summary>Drops what is held in memory, so the next read comes from the saved file.</summary>
-        public static void Reload() => store = null;
         public static void Save()
         {
             var o = new JsonObject { ["int"] = new JsonObject(), ["float"] = new JsonObject(), ["string"] = new JsonObject() };

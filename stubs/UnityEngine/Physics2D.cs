@@ -9,18 +9,15 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public class Rigidbody2D : Component
     {
         RigidbodyType2D type;
         [NonSerialized] Vector2 force;
-        [NonSerialized] float torque;
         public bool simulated = true;
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
-        public RigidbodyConstraints2D constraints;
+        public float mass = 1f, drag;
 
         public RigidbodyType2D bodyType
         {
@@ -29,14 +26,8 @@ namespace UnityEngine
             {
                 type = value;
                 if (value == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0; }
-                if (value != RigidbodyType2D.Dynamic) { force = Vector2.zero; torque = 0; }
+                if (value != RigidbodyType2D.Dynamic) force = Vector2.zero;
             }
-        }
-        public bool isKinematic { get => type == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public bool freezeRotation
-        {
-            get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0;
-            set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation;
         }
         public Vector2 position { get => (Vector2)transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
@@ -47,27 +38,15 @@ namespace UnityEngine
             if (type != RigidbodyType2D.Dynamic) return;
             if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
         }
-        /// <summary>Torque in the same way; the stand-in takes the mass as the rotational inertia.</summary>
-        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (type != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg; else torque += t;
-        }
-
         internal void Step(float dt)
         {
             if (type == RigidbodyType2D.Static) return;
             if (type == RigidbodyType2D.Dynamic)
             {
                 velocity += force / mass * dt;
-                angularVelocity += torque / mass * Mathf.Rad2Deg * dt;
                 velocity *= 1f / (1f + drag * dt);
-                angularVelocity *= 1f / (1f + angularDrag * dt);
             }
-            force = Vector2.zero; torque = 0;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
-            if (freezeRotation) angularVelocity = 0;
+            force = Vector2.zero;
             if (velocity != Vector2.zero) transform.position += new Vector3(velocity.x * dt, velocity.y * dt, 0);
             if (angularVelocity != 0) transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
         }
@@ -104,9 +83,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
         public GameObject gameObject => rigidbody ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
     }
@@ -116,15 +93,12 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
     }
 
-    public struct JointMotor2D { public float motorSpeed, maxMotorTorque; }
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
     }
-    public class AnchoredJoint2D : Joint2D { public Vector2 anchor, connectedAnchor; }
-    public class HingeJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
-    public class WheelJoint2D : AnchoredJoint2D { public bool useMotor; public JointMotor2D motor; }
-    public class SpringJoint2D : AnchoredJoint2D { public float distance = 1f, frequency = 1f; }
+    public class HingeJoint2D : Joint2D { }
+    public class SpringJoint2D : Joint2D { }
 
     public static class Physics2D
     {
@@ -179,7 +153,7 @@ namespace UnityEngine
         {
             if (self.destroyed) return;
             var rb = self.attachedRigidbody;
-            object arg = trigger ? other : new Collision2D { collider = other, otherCollider = self, rigidbody = other.attachedRigidbody, otherRigidbody = rb };
+            object arg = trigger ? other : new Collision2D { collider = other, rigidbody = other.attachedRigidbody };
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
             foreach (var go in new[] { self.gameObject, rb ? rb.gameObject : null }.Distinct())
                 if (go && go.activeInHierarchy) Engine.SendToObject(go, message, arg);

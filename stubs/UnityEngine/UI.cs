@@ -22,7 +22,6 @@ namespace UnityEngine.Events
         internal class Listener { internal Delegate call; }
         [SerializeField] List<Listener> listeners = new List<Listener>();
         internal void Add(Delegate call) => listeners.Add(new Listener { call = call });
-        public void RemoveAllListeners() => listeners.Clear();
         protected void Call(params object[] args)
         {
             foreach (var l in listeners.ToList()) l.call.DynamicInvoke(args);
