@@ -321,4 +321,24 @@ public class CarTests
         Assert.True(rider.handConnection.enabled);
         NoErrors();
     }
+
+    [Fact]
+    public void PlayersCarCountsAirTimeAndBackFlipsOnlyOffTheGround()
+    {
+        Start();
+        var body = Game.PlayerCar.GetComponent<Rigidbody2D>();
+        var ground = Box("Ground", Game.PlayerCar.position);
+        ground.GetComponent<BoxCollider2D>().size = new Vector2(100, 1);
+        int flips = CarController.sn_backFlips;
+        float air = CarController.sn_totalAirTime;
+        Game.Run(1);
+        Assert.Equal(air, CarController.sn_totalAirTime);
+
+        ground.transform.position += new Vector3(0, -10, 0);
+        body.angularVelocity = 400;
+        Game.Run(1);
+        Assert.Equal(flips + 1, CarController.sn_backFlips);
+        Assert.True(CarController.sn_totalAirTime > air + 0.9f);
+        NoErrors();
+    }
 }
