@@ -225,14 +225,14 @@ public static class LevelScene
     }
 
     /// <summary>
-    /// Gives every unset field a blank placeholder, as a scene wires each one to a HUD piece,
+    /// Gives every unset field shown in the inspector a blank placeholder, as a scene wires each one to a HUD piece,
     /// a sound or a sprite: components on a child named after the field, assets made empty.
     /// </summary>
     public static void Fill(MonoBehaviour script)
     {
         foreach (var field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         {
-            if (field.IsDefined(typeof(NonSerializedAttribute)) || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
+            if (field.IsDefined(typeof(NonSerializedAttribute)) || field.IsDefined(typeof(HideInInspector)) || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
             var type = field.FieldType;
             var value = field.GetValue(script);
             if (type.IsArray && Placeholder(type.GetElementType(), "", script) != null)

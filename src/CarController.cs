@@ -27,9 +27,8 @@ public class CarController : MonoBehaviour
     Rigidbody2D carRigid;
     SN_InputDataManager inputDataManager;
     float drive;
-    int groundContacts;
-    bool touchedGround;
     float lastAngle, flipAngle;
+    Collider2D[] contacts = new Collider2D[8];
 
     void Awake()
     {
@@ -110,7 +109,7 @@ public class CarController : MonoBehaviour
     void CountAirTime()
     {
         float angle = transform.eulerAngles.z;
-        if (touchedGround && groundContacts == 0)
+        if (!OnGround())
         {
             sn_totalAirTime += Time.deltaTime;
             // A car moving right turns counter-clockwise when it flips backwards.
@@ -128,20 +127,22 @@ public class CarController : MonoBehaviour
         lastAngle = angle;
     }
 
-    void OnCollisionEnter2D(Collision2D collision)
+    /// <summary>
+    /// Whether any part of the car, its body or a wheel, touches an object tagged Ground.
+    /// </summary>
+    bool OnGround()
     {
-        if (collision.gameObject.CompareTag("Ground"))
+        foreach (Collider2D part in transform.parent.GetComponentsInChildren<Collider2D>())
         {
-            groundContacts++;
-            touchedGround = true;
+            int count = part.GetContacts(contacts);
+            for (int i = 0; i < count; i++)
+            {
+                if (contacts[i].CompareTag("Ground"))
+                {
+                    return true;
+                }
+            }
         }
-    }
-
-    void OnCollisionExit2D(Collision2D collision)
-    {
-        if (collision.gameObject.CompareTag("Ground"))
-        {
-            groundContacts--;
-        }
+        return false;
     }
 }

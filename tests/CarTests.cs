@@ -14,7 +14,6 @@ public class CarTests
 
     static GameManager Start(System.Action prefs = null, float seconds = 3.5f)
     {
-        Debug.errors.Clear();
         var game = Game.StartLevel();
         if (prefs == null) return game;
         prefs();
@@ -327,8 +326,9 @@ public class CarTests
     {
         Start();
         var body = Game.PlayerCar.GetComponent<Rigidbody2D>();
-        var ground = Box("Ground", Game.PlayerCar.position);
-        ground.GetComponent<BoxCollider2D>().size = new Vector2(100, 1);
+        var ground = Box("Ground", Game.PlayerCar.position + new Vector3(0, -1, 0));
+        ground.GetComponent<BoxCollider2D>().size = new Vector2(100, 0.2f);
+        EngineHost.Step();
         int flips = CarController.sn_backFlips;
         float air = CarController.sn_totalAirTime;
         Game.Run(1);

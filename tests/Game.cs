@@ -9,13 +9,19 @@ using Xunit;
 
 public static class Game
 {
-    /// <summary>Forgets every object, preference and scene, and sends saved files to a new temporary folder.</summary>
+    /// <summary>Forgets every object, preference, scene and recorded call, and sends saved files to a new temporary folder.</summary>
     public static void Reset()
     {
         var folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         EngineHost.Reset();
         UnityEngine.Random.InitState(1);
+        Debug.errors.Clear();
+        AndroidJavaObject.calls.Clear();
+        AndroidJavaObject.answers.Clear();
+        SydaTec.NAZARASDK.Analytics.events.Clear();
+        GPAndroid.scores.Clear();
+        GPAndroid.achievements.Clear();
     }
 
     /// <summary>Loads a level as Persistent does, past its first-level tutorial, and runs it until the start lights are done.</summary>

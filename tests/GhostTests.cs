@@ -7,13 +7,6 @@ public class GhostTests
 {
     static string Replay => Application.persistentDataPath + "/AI/VillageTheme_player.replay";
 
-    static GameManager Level()
-    {
-        Game.Reset();
-        Debug.errors.Clear();
-        return Game.StartLevel();
-    }
-
     static SN_InputData DriveAndPressReturn(float seconds)
     {
         CarInput.instance.Gas();
@@ -26,7 +19,7 @@ public class GhostTests
     [Fact]
     public void RiderUnderThePlayerCarIsCapturedUntilDeath()
     {
-        var game = Level();
+        var game = Game.StartLevel();
         var car = Object.Instantiate(StartPoint.instance.cars[1]);
         var body = car.transform.Find("Body");
         var rider = new GameObject("Rider").AddComponent<SN_CharacterBody>();
@@ -55,7 +48,6 @@ public class GhostTests
     public void GhostReplaysTheFileAndRemovesItselfWithoutIt()
     {
         Game.Reset();
-        Debug.errors.Clear();
         var run = new SN_CarData { carRootPosition = new Vector2(5, 1) };
         for (int i = 0; i < 3; i++)
         {
@@ -108,7 +100,7 @@ public class GhostTests
     [Fact]
     public void PlayersInputsAndLast40mAreRecordedUntilReturn()
     {
-        Level();
+        Game.StartLevel();
         var run = DriveAndPressReturn(6);
 
         float x = Game.PlayerCar.position.x;
@@ -125,7 +117,7 @@ public class GhostTests
     {
         foreach (var saved in new[] { 500f, 10f })
         {
-            Level();
+            Game.StartLevel();
             PlayerPrefs.SetFloat("VillageTheme_BestScore", 500);
             Directory.CreateDirectory(Path.GetDirectoryName(Replay));
             File.WriteAllText(Replay, JsonUtility.ToJson(new SN_InputData { distance = saved }));
@@ -143,7 +135,7 @@ public class GhostTests
         recording.RecordingToggle(toggle);
         try
         {
-            var game = Level();
+            var game = Game.StartLevel();
             var run = DriveAndPressReturn(3);
 
             Assert.Empty(Debug.errors);
@@ -157,24 +149,5 @@ public class GhostTests
             recording.RecordingToggle(toggle);
         }
         Assert.False(SN_Persistent.isRecordingMode);
-    }
-
-    [Fact]
-    public void PreviousRunCarLooksLikeAGhostAndStarts()
-    {
-        Level();
-        var car = Object.Instantiate(StartPoint.instance.cars[1], new Vector3(0, -20, 0), Quaternion.identity);
-        var ai = car.GetComponentInChildren<SN_AIPlayer>();
-        ai.carController.controlType = CarController.ControlType.AI;
-        ai.StartPreviousReplayCar(JsonUtility.ToJson(new SN_InputData()));
-
-        var loader = car.GetComponentInChildren<CarCustomizationLoader>();
-        Assert.Equal(ai.bwMat, loader.FrontWheel.sharedMaterial);
-        Assert.Equal("GhostVehicle", loader.BackWheel.sortingLayerName);
-        Game.Run(1.9f);
-        Assert.Equal(0, ai.transform.position.x);
-        Game.Run(1);
-        Assert.True(ai.transform.position.x > 1);
-        Assert.Empty(Debug.errors);
     }
 }

@@ -15,5 +15,6 @@ public class LevelTests
 
         Assert.True(Game.PlayerCar.position.x > x + 10);
         Assert.True(int.Parse(game.DistanceTXT.text) > 10);
+        Assert.Empty(Debug.errors);
     }
 }

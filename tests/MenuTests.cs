@@ -59,9 +59,6 @@ public class MenuTests
     static void Clear()
     {
         Game.Reset();
-        Debug.errors.Clear();
-        TD.events.Clear();
-        AndroidJavaObject.calls.Clear();
     }
 
     [Fact]
@@ -307,6 +304,7 @@ public class MenuTests
         t.ButtonEngineOff();
         t.ButtonSpeedOn();
         Assert.True(t.speedUpdateGRP.activeSelf && !t.engineUpdateGRP.activeSelf);
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]

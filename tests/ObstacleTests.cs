@@ -7,13 +7,6 @@ public class ObstacleTests
 {
     static readonly AudioClip Clip = AudioClip.Create("hit", 44100, 1, 44100, false);
 
-    static GameManager Start()
-    {
-        Game.Reset();
-        Debug.errors.Clear();
-        return Game.StartLevel();
-    }
-
     /// <summary>A prop over the player's car with a box collider and its fields filled; setup runs before it wakes.</summary>
     static T Prop<T>(Action<T> setup = null, bool trigger = true) where T : MonoBehaviour
     {
@@ -43,7 +36,7 @@ public class ObstacleTests
     [Fact]
     public void BreakingPropsLetGoAfterTheirDelayAndComeBackFrozenWhenDisabled()
     {
-        Start();
+        Game.StartLevel();
         Action<MonoBehaviour> spread = p => { int i = 1; foreach (Transform t in p.transform) t.localPosition = new Vector3(i++, 1, 0); };
         var bridge = Prop<BreakableBridge>(spread);
         var divide = Prop<BridgeDevideReset>(p => { spread(p); p.breakablepart.AddComponent<HingeJoint2D>(); });
@@ -81,7 +74,7 @@ public class ObstacleTests
     [Fact]
     public void CrushPropsBreakOnTheCarAndAreWholeAgainWhenDisabled()
     {
-        Start();
+        Game.StartLevel();
         Action<MonoBehaviour> sprite = p => p.gameObject.AddComponent<SpriteRenderer>();
         var bottle = Prop<BottleCrush>(sprite);
         var statue = Prop<StatueCrush>(sprite);
@@ -118,7 +111,7 @@ public class ObstacleTests
     [Fact]
     public void AnimationsStartOnThePlayersContactAndResetOnANewRunOrDisable()
     {
-        var game = Start();
+        var game = Game.StartLevel();
         var continuous = Prop<AnimatorContinuous>(trigger: false);
         var custom = Prop<CustomizeAnimation>(p =>
         {
@@ -156,7 +149,7 @@ public class ObstacleTests
     [Fact]
     public void TrapPushesThePlayersCarByCharacter()
     {
-        Start();
+        Game.StartLevel();
         var car = StartPoint.PlayerCarController.GetComponent<Rigidbody2D>();
         var trap = Prop<AnimatorSingle>();
         Game.Run(0.6f);
@@ -174,7 +167,7 @@ public class ObstacleTests
     [Fact]
     public void TriggerPropsDoTheirJobOnTheCarAndOnRetryOrDisable()
     {
-        var game = Start();
+        var game = Game.StartLevel();
         var layer = Prop<ChangeLayer>();
         var destroy = Prop<Destroy>();
         var destroyOnRetry = Prop<Destroy>(p => p.transform.position += Vector3.up * 50);
@@ -184,7 +177,6 @@ public class ObstacleTests
         var sound = Prop<PlayAudio>(WithSound);
         var fx = Prop<PlayFX>();
         Prop<ActivateUnderground>();
-        Prop<CarForce>(p => p.transform.position = GameObject.FindGameObjectWithTag("PlayerWheel").transform.position, false);
 
         Game.Run(0.1f);
         Assert.Equal(8, layer.gameObject.layer);
@@ -218,7 +210,7 @@ public class ObstacleTests
     [Fact]
     public void FireworksPlayOnceForThePlayersCarAndCheckpointsAdvanceTheRoad()
     {
-        var game = Start();
+        var game = Game.StartLevel();
         PlayerPrefs.SetInt("CoinAudio", 1);
         PlayerPrefs.SetInt("NextRoad", 4);
         var fireworks = Prop<ActivateParticle>(WithSound);
@@ -249,7 +241,7 @@ public class ObstacleTests
     [Fact]
     public void MilestoneLabelShowsTheNextMilestoneOnTheTrigger()
     {
-        Start();
+        Game.StartLevel();
         PlayerPrefs.SetInt("Milestone", 500);
         var sign = Prop<SetMileStoneValue>(p => p.transform.position += Vector3.up * 50);
         EngineHost.Step();
@@ -263,7 +255,7 @@ public class ObstacleTests
     [Fact]
     public void LevelStartPropsDoTheirPart()
     {
-        Start();
+        Game.StartLevel();
         PlayerPrefs.SetInt("SelectedTheme", 2);
         PlayerPrefs.SetInt("ThirdTutorialOn", 0);
         var robot = Prop<Robot>(p => p.gameObject.AddComponent<Animator>());

@@ -8,13 +8,6 @@ using Events = SydaTec.NAZARASDK.Analytics;
 
 public class RaceTests
 {
-    static GameManager Begin(int level = 0)
-    {
-        Debug.errors.Clear(); Events.events.Clear(); GPAndroid.scores.Clear(); GPAndroid.achievements.Clear();
-        AndroidJavaObject.calls.Clear(); AndroidJavaObject.answers.Clear();
-        return Game.StartLevel(level);
-    }
-
     static void MoveTo(float x)
     {
         Game.PlayerCar.parent.position += new Vector3(x - Game.PlayerCar.position.x, 0, 0);
@@ -32,7 +25,7 @@ public class RaceTests
     [Fact]
     public void StartShowsLevelAndCoinsLightsTheStartThenDrainsFuelOrWaitsForTheTutorial()
     {
-        Game.Reset(); Debug.errors.Clear();
+        Game.Reset();
         PlayerPrefs.SetInt("Coins", 350);
         PlayerPrefs.SetInt("LevelNumber", 2);
         LevelScene.Register();
@@ -59,7 +52,7 @@ public class RaceTests
     [Fact]
     public void PedalsDriveAndStopTheCarAndReleasesPlayTheirClips()
     {
-        Begin();
+        Game.StartLevel();
         var input = CarInput.instance;
         var body = Game.PlayerCar.GetComponent<Rigidbody2D>();
         input.Gas(); Game.Run(1);
@@ -82,7 +75,7 @@ public class RaceTests
     [Fact]
     public void DistanceFollowsTheCarSavesMilestonesCountsDownAndWallsOffDrivingBack()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         PlayerPrefs.SetInt("FirstTimePlayed0", 1);
         MoveTo(115);
         Assert.Equal("100", game.DistanceTXT.text);
@@ -106,7 +99,7 @@ public class RaceTests
     [Fact]
     public void CoinsAwardsAndFuelPickupsCountAndAwardsAreDroppedAfterACrash()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         game.AddCoin(5);
         Assert.Equal("5", game.CoinTXT.text);
         Assert.Equal(new[] { game.motuvoice[0] }, game.motuSound.played);
@@ -134,7 +127,7 @@ public class RaceTests
     [Fact]
     public void FuelTurnsTheNeedleWarnsLowStopsTheRunWhenEmptyAndBuysALongerTank()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         game.TotalFuel = 50;
         Game.Run(1);
         Assert.Equal(180 - 1.8f * game.TotalFuel, game.fuelNeedle.transform.eulerAngles.z, 1);
@@ -165,7 +158,7 @@ public class RaceTests
     [Fact]
     public void CrashOffersReviveFrom500mElseGameOverAndWritesScores()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         MoveTo(315);
         Crash(game);
         Assert.True(game.gameOverWin.activeSelf && !game.youLostMenu.activeSelf && !game.gamePlay.activeSelf);
@@ -176,7 +169,7 @@ public class RaceTests
         Assert.Equal(("YOUR_LEADERBOARD_ID", 300), GPAndroid.scores.Single());
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_10" }, GPAndroid.achievements);
 
-        game = Begin();
+        game = Game.StartLevel();
         game.carResetvalue.PhraseName = "{0}";
         AndroidJavaObject.answers["isVideoAdAvailable"] = true;
         game.AddCoin(250);
@@ -194,7 +187,7 @@ public class RaceTests
     [Fact]
     public void RevivesPayCoinsOrWatchAnAdAndBringTheCarBackAtTheLastCheckpoint()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         game.carResetvalue.PhraseName = "{0}";
         game.AddCoin(300);
         MoveTo(200);
@@ -242,7 +235,7 @@ public class RaceTests
     [Fact]
     public void FinishSavesProgressUnlocksTheNextThemeAndShowsTheWinWindowWithStarsAndAnAd()
     {
-        var game = Begin(5);
+        var game = Game.StartLevel(5);
         PlayerPrefs.SetInt("LevelNumber", 5);
         game.TotalFuel = 0.05f;
         Game.Run(1);
@@ -270,7 +263,7 @@ public class RaceTests
     [Fact]
     public void RestartRespawnsTheRunOrReloadsTheSceneAndLogsTheMenuEvents()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         MoveTo(315);
         Crash(game);
         var oldCar = Game.PlayerCar;
@@ -312,13 +305,14 @@ public class RaceTests
     [Fact]
     public void BackKeyPausesClosesTheShopStepsThroughTheCrashMenusAndGoesHomeAfterTheFinish()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         var ui = Object.FindObjectOfType<UIController>();
         Escape();
         Assert.True(ui.pausedGame && ui.pause.activeSelf && Time.timeScale == 0);
         Escape();
         Assert.True(!ui.pausedGame && Time.timeScale == 1);
         game.ShowStore();
+        Assert.Equal("500", game.shop.GetComponent<InAppPriceSet>().priceTXT[0].text);
         Escape();
         Assert.True(!game.shop.activeSelf && !ui.pausedGame);
         game.AddCoin(70);
@@ -342,16 +336,17 @@ public class RaceTests
         game.ReviveWatchingAds();
         MoveTo(LevelScene.FinishX);
         EngineHost.RegisterScene("MainMenu", () => { });
+        Time.timeScale = 0;
         Escape();
         EngineHost.Step();
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(("MainMenu", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
         Assert.Empty(Debug.errors);
     }
 
     [Fact]
     public void UpgradeOffersCheckForAVideoAtTheMilestoneAndUpgradeTheCar()
     {
-        var game = Begin();
+        var game = Game.StartLevel();
         var car = Game.PlayerCar.GetComponent<CarController>();
         AndroidJavaObject.answers["isVideoAdAvailable"] = true;
         PlayerPrefs.SetInt("Engine0", 1);
@@ -374,19 +369,9 @@ public class RaceTests
     }
 
     [Fact]
-    public void ShopOpensWithItsPrices()
-    {
-        var game = Begin();
-        game.ShowStore();
-        Assert.True(game.shop.activeSelf);
-        Assert.Equal("500", game.shop.GetComponent<InAppPriceSet>().priceTXT[0].text);
-        Assert.Empty(Debug.errors);
-    }
-
-    [Fact]
     public void CameraFollowsTheCarInTheThemeColourZoomsAndIsReleasedAtTheFinish()
     {
-        Begin();
+        Game.StartLevel();
         var cam = Camera.main;
         var follow = cam.GetComponent<SmoothFollow2D>();
         CarInput.instance.Gas();

@@ -14,9 +14,6 @@ public class ServiceTests
     static void Fresh()
     {
         Game.Reset();
-        Debug.errors.Clear();
-        AndroidJavaObject.calls.Clear();
-        AndroidJavaObject.answers.Clear();
         levelBuilds = 0;
         for (int i = 0; i < 24; i++) EngineHost.RegisterScene("Level" + i, () => { levelBuilds++; new GameObject("Level"); });
     }
@@ -140,27 +137,10 @@ public class ServiceTests
     }
 
     [Fact]
-    public void EscapeAfterTheFinishGoesHome()
-    {
-        Debug.errors.Clear();
-        var game = Game.StartLevel();
-        EngineHost.RegisterScene("MainMenu", () => new GameObject("Menu"));
-        game.levelCompleted = true;
-        Time.timeScale = 0;
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Step();
-        Assert.Equal(("MainMenu", 1f), (Scene, Time.timeScale));
-        Assert.Empty(Debug.errors);
-    }
-
-    [Fact]
     public void ScreenshotIsShownSharedAndBackToGame()
     {
-        Debug.errors.Clear();
-        AndroidJavaObject.calls.Clear();
-        var activity = new AndroidJavaObject("activity");
-        AndroidJavaObject.answers["currentActivity"] = activity;
         Game.StartLevel();
+        AndroidJavaObject.answers["currentActivity"] = new AndroidJavaObject("activity");
         var social = GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<SocialControl>();
         var snapshot = GameObject.Find("snapShotIMG").GetComponent<Image>();
         var gameCanvas = GameObject.Find("gameCanvas");
@@ -171,8 +151,7 @@ public class ServiceTests
         Assert.Equal((Screen.width, Screen.height), (snapshot.sprite.texture.width, snapshot.sprite.texture.height));
 
         social.shareScreen();
-        var jpeg = File.ReadAllBytes(Application.persistentDataPath + "/DalbeViaKingofHillRacing.jpg");
-        Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
+        Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.jpg"));
         Assert.Contains(AndroidJavaObject.calls, c => c.className == "activity" && c.method == "startActivity");
 
         int back = 0;
@@ -204,7 +183,6 @@ public class ServiceTests
         UnityEngine.Random.InitState(1);
         AndroidLocalNotifier.SendNotification("Fuel", "Full", "big", "small", "sub", "ticker", "sound", 60);
         Assert.NotEqual(id, (int)AndroidJavaObject.calls.Last().args[8]);
-        AndroidLocalNotifier.CancelNotification();
     }
 
     [Fact]

@@ -41,12 +41,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Set false to keep the scripts' logging out of the console.</summary>
-        public static bool echo = false;
         public static readonly List<string> errors = new List<string>();
-        public static void Log(object message) { if (echo) Console.WriteLine(message); }
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogError(object message) { errors.Add(message?.ToString()); Log(message); }
+        /// <summary>The scripts' log lines; a device shows them nowhere the player sees.</summary>
+        public static void Log(object message) { }
+        public static void LogError(object message) => errors.Add(message?.ToString());
         public static void LogException(Exception e) { errors.Add(e.ToString()); Console.Error.WriteLine(e); }
     }
 
@@ -57,7 +55,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -73,9 +70,7 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool isEditor = false;
-        public static bool isPlaying = true;
         public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static NetworkReachability internetReachability = NetworkReachability.NotReachable;

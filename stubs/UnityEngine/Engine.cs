@@ -431,12 +431,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
         internal string scene;
@@ -451,16 +445,12 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static int captureFramerate;
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
-            unscaledTime += seconds;
             realtimeSinceStartup += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
@@ -482,8 +472,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() => Engine.ActiveScene();
         public static void LoadScene(string name) => Engine.RequestLoad(name, false);
-        public static void LoadScene(int index) => LoadScene(Engine.sceneNames[index]);
         public static AsyncOperation LoadSceneAsync(string name) => Engine.RequestLoad(name, true);
-        public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(Engine.sceneNames[index]);
     }
 }

@@ -57,6 +57,14 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
+        /// <summary>Fills results with the colliders this one touches; returns how many.</summary>
+        public int GetContacts(Collider2D[] results)
+        {
+            int n = 0;
+            foreach (var p in Physics2D.touching.Values)
+                if ((p.a == this || p.b == this) && n < results.Length) results[n++] = p.a == this ? p.b : p.a;
+            return n;
+        }
         /// <summary>Unscaled size of the box the stand-in tests overlaps with.</summary>
         internal virtual Vector2 BoxSize => Vector2.one;
         internal void Box(out Vector2 min, out Vector2 max)
@@ -102,8 +110,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        sealed class Pair { public Collider2D a, b; public bool trigger; }
-        static readonly Dictionary<(Collider2D, Collider2D), Pair> touching = new Dictionary<(Collider2D, Collider2D), Pair>();
+        internal sealed class Pair { public Collider2D a, b; public bool trigger; }
+        internal static readonly Dictionary<(Collider2D, Collider2D), Pair> touching = new Dictionary<(Collider2D, Collider2D), Pair>();
 
         internal static void Step(float dt)
         {

@@ -10,7 +10,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>
     /// Listeners, added in code (the host adds those a scene would wire in the editor the same way).
@@ -35,12 +34,6 @@ namespace UnityEngine.Events
         public void Invoke() => Call();
     }
 
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-        public void Invoke(T0 arg0) => Call(arg0);
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -53,11 +46,9 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
     public class UIBehaviour : Behaviour
     {
-        public bool IsActive() => isActiveAndEnabled;
     }
 
     public class EventSystem : UIBehaviour
@@ -103,33 +94,20 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, ISelectHandler
     {
         public bool interactable = true;
-        public bool IsInteractable() => interactable;
         /// <summary>Makes this the EventSystem's selection; nothing happens without an EventSystem.</summary>
         public void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
         public virtual void OnSelect(BaseEventData eventData) { }
     }
 
-    public class Button : Selectable, ISubmitHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        /// <summary>A press: onClick runs when the button is active and interactable.</summary>
-        public void OnSubmit(BaseEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
-        }
     }
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] bool m_IsOn = true;
-        public bool isOn
-        {
-            get => m_IsOn;
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
-        }
+        public bool isOn = true;
     }
 
     public class Slider : Selectable
