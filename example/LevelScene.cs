@@ -225,8 +225,9 @@ public static class LevelScene
     }
 
     /// <summary>
-    /// Gives every unset field shown in the inspector a blank placeholder, as a scene wires each one to a HUD piece,
-    /// a sound or a sprite: components on a child named after the field, assets made empty.
+    /// Gives every unset field shown in the inspector a blank placeholder, as a scene wires each
+    /// one to a HUD piece, a sound or a sprite: components on a child named after the field,
+    /// assets made empty.
     /// </summary>
     public static void Fill(MonoBehaviour script)
     {
