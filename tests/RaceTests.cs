@@ -316,7 +316,7 @@ public class RaceTests
         Escape();
         Assert.True(!game.shop.activeSelf && !ui.pausedGame);
         game.AddCoin(70);
-        Application.Pause(true);
+        EngineHost.Pause(true);
         Assert.True(ui.pausedGame);
         Assert.Equal(70, PlayerPrefs.GetInt("Coins"));
         Escape();

@@ -82,12 +82,6 @@ namespace UnityEngine
             foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
-        /// <summary>The host's part: the app going to the background or coming back.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationPause", paused);
-            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationFocus", !paused);
-        }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

@@ -23,6 +23,13 @@ namespace UnityEngine
         /// <summary>Input.GetKeyDown(key) is true during the next frame.</summary>
         public static void PressKey(KeyCode key) => Engine.pressed.Add(key);
 
+        /// <summary>The app going to the background (true) or coming back.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationPause", paused);
+            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationFocus", !paused);
+        }
+
         /// <summary>Runs one frame of the given real duration.</summary>
         public static void Step(float seconds = 0.02f) => Engine.Frame(seconds);
 
