@@ -32,7 +32,8 @@ public class RaceTests
         SceneManager.LoadScene("Level0");
         Game.Run(1);
         var game = GameManager.instance;
-        game.levelIDtext.PhraseName = "Level {0}";
+        Lean.Localization.LeanLocalization.AddTranslation("English", "LevelID", "Level {0}");
+        game.levelIDtext.PhraseName = "LevelID";
         Assert.Equal("Level 3", Text(game.levelIDtext));
         Assert.Equal("350", game.CoinTXT.text);
         Assert.True(game.trafficLight.activeSelf);
