@@ -236,7 +236,7 @@ public static class LevelScene
             if (field.IsDefined(typeof(NonSerializedAttribute)) || field.IsDefined(typeof(HideInInspector)) || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
             var type = field.FieldType;
             var value = field.GetValue(script);
-            if (type.IsArray && Placeholder(type.GetElementType(), "", script) != null)
+            if (type.IsArray && Placeable(type.GetElementType()))
             {
                 var array = value as Array;
                 if (array == null || array.Length == 0) array = Array.CreateInstance(type.GetElementType(), 3);
@@ -248,15 +248,19 @@ public static class LevelScene
         }
     }
 
+    /// <summary>Element types an array field is filled with; Transform arrays stay as they are.</summary>
+    static bool Placeable(Type type) =>
+        type == typeof(AudioClip) || type == typeof(Sprite) || type == typeof(Material) || type == typeof(GameObject)
+        || (type != typeof(Transform) && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
+
     static object Placeholder(Type type, string name, MonoBehaviour owner)
     {
         if (type == typeof(AudioClip)) return AudioClip.Create(name, 44100, 1, 44100, false);
         if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4, TextureFormat.RGB24, false), new Rect(0, 0, 4, 4), Vector2.zero);
         if (type == typeof(Material)) return new Material { name = name };
-        if (type == typeof(GameObject)) return name == "" ? new GameObject() : Make(name, owner.gameObject);
-        if (type == typeof(Transform)) return name == "" ? null : Make(name, owner.gameObject).transform;
+        if (type == typeof(GameObject)) return Make(name, owner.gameObject);
+        if (type == typeof(Transform)) return Make(name, owner.gameObject).transform;
         if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
-        if (name == "") return type;
         var go = Make(name, owner.gameObject);
         if (typeof(LeanLocalizedText).IsAssignableFrom(type)) go.AddComponent<TextMeshProUGUI>();
         var component = go.AddComponent(type);
