@@ -77,8 +77,7 @@ namespace UnityEngine
             var m = Find(c.GetType(), name);
             if (m == null) return null;
             var ps = m.GetParameters();
-            var result = m.Invoke(c, ps.Length == 0 ? null : args.Take(ps.Length).ToArray());
-            return result;
+            return m.Invoke(c, ps.Length == 0 ? null : args.Take(ps.Length).ToArray());
         }
 
         /// <summary>Sends a message; one that returns IEnumerator runs as a coroutine.</summary>
@@ -234,7 +233,6 @@ namespace UnityEngine
                 co.wait = current;
                 co.frame = Time.frameCount;
                 co.time = Time.time;
-                co.realtime = Time.realtimeSinceStartup;
                 return;
             }
         }
@@ -249,7 +247,6 @@ namespace UnityEngine
                 {
                     WaitForSeconds w => Time.time >= co.time + w.seconds,
                     WaitForEndOfFrame _ => true,
-                    CustomYieldInstruction c => !c.keepWaiting,
                     AsyncOperation a => a.isDone,
                     Coroutine c => c.done,
                     _ => co.frame < Time.frameCount,
@@ -420,7 +417,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int frame;
-        internal float time, realtime;
+        internal float time;
         internal bool done;
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
