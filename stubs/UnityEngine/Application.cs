@@ -79,7 +79,7 @@ namespace UnityEngine
         public static void Quit()
         {
             isQuitting = true;
-            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationQuit");
+            Engine.Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
         }
     }

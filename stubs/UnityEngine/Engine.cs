@@ -26,8 +26,8 @@ namespace UnityEngine
         /// <summary>The app going to the background (true) or coming back.</summary>
         public static void Pause(bool paused)
         {
-            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationPause", paused);
-            foreach (var go in Engine.ActiveObjects().ToList()) Engine.SendToObject(go, "OnApplicationFocus", !paused);
+            Engine.Broadcast("OnApplicationPause", paused);
+            Engine.Broadcast("OnApplicationFocus", !paused);
         }
 
         /// <summary>Runs one frame of the given real duration.</summary>
@@ -99,6 +99,12 @@ namespace UnityEngine
         {
             foreach (var c in go.components.ToList())
                 if (c is Behaviour b && b.enabled && b.awoken) Send(c, name, args);
+        }
+
+        /// <summary>Sends an application message to every enabled script on an active object.</summary>
+        internal static void Broadcast(string name, params object[] args)
+        {
+            foreach (var go in ActiveObjects().ToList()) SendToObject(go, name, args);
         }
 
         internal static void Added(Component c)
