@@ -56,15 +56,10 @@ public class MenuTests
         EngineHost.Step();
     }
 
-    static void Clear()
-    {
-        Game.Reset();
-    }
-
     [Fact]
     public void OpeningTheMenuDropsLockedChoicesWritesTheAudioFlagAndLogsTheHomeScreenFirstOnce()
     {
-        Clear();
+        Game.Reset();
         PlayerPrefs.SetInt("CharacterID", 2);
         PlayerPrefs.SetInt("SelectedCar", 3);
         Menu(hindi: true);
@@ -83,7 +78,7 @@ public class MenuTests
     [Fact]
     public void ScreensFollowTheButtonsFromThemeToLevelsCarsCharactersAndUpgrades()
     {
-        Clear();
+        Game.Reset();
         var m = Menu();
         PlayerPrefs.SetInt("SelectedTheme", 1);
         PlayerPrefs.SetInt("SelectedLevel71", 1);
@@ -125,7 +120,7 @@ public class MenuTests
     [Fact]
     public void ChoosingARiderSavesItForTheLevelAndShowsItsShapeAndNameLater()
     {
-        Clear();
+        Game.Reset();
         var m = Menu();
         foreach (var (select, id, name) in new (Action, int, string)[] { (m.SelectPatlu, 1, "OLIVIA"), (m.SelectJohnTheDon, 2, "JACK"), (m.SelectChingam, 3, "COCROACHES"), (m.SelectMotu, 0, "OGGY") })
         {
@@ -154,7 +149,7 @@ public class MenuTests
     [Fact]
     public void BackKeyClosesCreditsPromptsExitStepsBackAndLeavesPanelsForTheThemes()
     {
-        Clear();
+        Game.Reset();
         AndroidJavaObject.answers["isInterstitialAdAvailable"] = true;
         var m = Menu(hindi: true);
         var exit = Get<GameObject>(m, "ExitWin");
@@ -202,7 +197,7 @@ public class MenuTests
     [Fact]
     public void CreditsComeOverTheThemesAndGoAfterTheirAnimation()
     {
-        Clear();
+        Game.Reset();
         var m = Menu();
         m.OpenCredit();
         Assert.True(m.creditCanvas.activeSelf && Come(m.creditCanvas.transform) && m.themeSelect.activeSelf);
@@ -218,7 +213,7 @@ public class MenuTests
     [Fact]
     public void ThemePreloadIsHeldOnTheLoadingCanvasUntilTheLevelStarts()
     {
-        Clear();
+        Game.Reset();
         int builds = 0;
         EngineHost.RegisterScene("Level3", () => builds++);
         PlayerPrefs.SetInt("SelectedLevel", 3);
@@ -237,7 +232,7 @@ public class MenuTests
     [Fact]
     public void CustomizeLogCarriesCoinsThemeCarAndParts()
     {
-        Clear();
+        Game.Reset();
         var m = Menu();
         PlayerPrefs.SetInt("Coins", 750);
         PlayerPrefs.SetInt("SelectedLevel", 1);
@@ -260,7 +255,7 @@ public class MenuTests
     [Fact]
     public void MenuTabsShowOnePanelAndSettingsOpenAndClose()
     {
-        Clear();
+        Game.Reset();
         var ui = Menu().GetComponent<UIController>();
         var panels = new[] { ui.adventure, ui.shop, ui.character, ui.car };
         var tabs = new[] { ui.themeTab, ui.shopTab, ui.characterTab, ui.carTab };
@@ -284,7 +279,7 @@ public class MenuTests
     [Fact]
     public void ThemeSelectionGoesToCarsOnlyForActiveThemesAndOpensOneUpgradeAtATime()
     {
-        Clear();
+        Game.Reset();
         var t = new GameObject("ThemeSelection").AddComponent<ThemeSelection>();
         LevelScene.Fill(t);
         foreach (var go in new[] { t.carGRP, t.engineUpdateGRP, t.gripUpdateGRP, t.suspensionUpdateGRP, t.speedUpdateGRP }) go.SetActive(false);
@@ -310,7 +305,7 @@ public class MenuTests
     [Fact]
     public void DailyBonusPaysEachNewDayAndOffersThatDaysCarButtonAndTheTimerWaitsThreeHours()
     {
-        Clear();
+        Game.Reset();
         PlayerPrefs.SetString("BlahBlahBlackSheep", DateTime.Today.AddDays(-1).ToString("d"));
         PlayerPrefs.SetInt(DailyBonus.VEHICLE_KEY, 4);
         Button[] cars = null;
@@ -350,7 +345,7 @@ public class MenuTests
     [Fact]
     public void PaddleLayoutSwitchesAndIsSaved()
     {
-        Clear();
+        Game.Reset();
         PlayerPrefs.SetInt("SwipeControl", 1);
         var go = new GameObject("Controls");
         go.SetActive(false);
@@ -371,7 +366,7 @@ public class MenuTests
     [Fact]
     public void PreviewCarCarriesTheSelectedRiderUntilHidden()
     {
-        Clear();
+        Game.Reset();
         var m = Menu();
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -420,7 +415,7 @@ public class MenuTests
     [Fact]
     public void ShopButtonsWindowsAndSoundsDoWhatTheirFilesSay()
     {
-        Clear();
+        Game.Reset();
         var go = new GameObject("BuyButton");
         go.SetActive(false);
         var buy = go.AddComponent<BuyRentButtonControl>();
@@ -464,7 +459,7 @@ public class MenuTests
     [Fact]
     public void PlatformObjectsHideOnAndroidOnlyWhereMarked()
     {
-        Clear();
+        Game.Reset();
         var notAndroid = new GameObject("IOSOnly").AddComponent<OSControl>();
         var android = new GameObject("AndroidToo");
         android.SetActive(false);
@@ -484,7 +479,7 @@ public class MenuTests
     [Fact]
     public void FrameRateIsSavedForTheDeviceAndColouredInGame()
     {
-        Clear();
+        Game.Reset();
         var device = new GameObject("DeviceFPS", typeof(TextMeshProUGUI), typeof(FPS));
         var inGame = new GameObject("GameFPS", typeof(TextMeshProUGUI));
         inGame.AddComponent<FPS>().gameUI = true;
@@ -501,7 +496,7 @@ public class MenuTests
     [Fact]
     public void SelectingAButtonMovesHighlightAndCursorAndAnUnlockChildHandsSelectionBack()
     {
-        Clear();
+        Game.Reset();
         var events = new GameObject("EventSystem").AddComponent<EventSystem>();
         var pointerControl = new GameObject("Pointer");
         pointerControl.SetActive(false);
