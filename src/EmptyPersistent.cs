@@ -109,7 +109,7 @@ public class EmptyPersistent : MonoBehaviour
 
     public void LoadGame()
     {
-        StopCoroutine(LoadSceneContinue());
+        StartCoroutine(LoadSceneContinue());
     }
 
 }

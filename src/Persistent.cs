@@ -385,8 +385,7 @@ public class Persistent : MonoBehaviour {
 	}
 
 	public void LoadGame() {
-		// Passing a new iterator instance here does not match any running coroutine.
-		StopCoroutine( LoadSceneContinue());
+		StartCoroutine( LoadSceneContinue());
 	}
 	// ************************ //
 }

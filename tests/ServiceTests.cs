@@ -92,6 +92,8 @@ public class ServiceTests
         Game.Run(0.1f);
         Assert.Equal(3, levelBuilds);
         loader.LoadGame();
+        Game.Run(0.1f);
+        Assert.Equal(("Level2", 4, 0.9f), (Scene, levelBuilds, bar.value));
 
         SceneManager.LoadScene("MainMenu");
         Game.Run(0.04f);
@@ -125,6 +127,10 @@ public class ServiceTests
         loader.Retry();
         Assert.Equal(1, group.alpha);
         LoadsLevel3After(1);
+
+        LoadingCanvas<EmptyPersistent>("Loading").LoadGame();
+        Game.Run(0.1f);
+        Assert.Equal(("Level3", 3), (Scene, levelBuilds));
         Assert.Empty(Debug.errors);
     }
 
