@@ -120,7 +120,7 @@ public static class LevelScene
         Make("HighScoreFx", Make("FX", effects)).AddComponent<ParticleSystem>();
     }
 
-    /// <summary>A car prefab: root with its upgrades, the body tagged Player, a coin trigger and two wheels.</summary>
+    /// <summary>A car prefab: root with its upgrades and run capture, the body tagged Player, a coin trigger and two wheels.</summary>
     static GameObject Car(string name, GameObject holder, GameObject[] riders)
     {
         var root = Make(name, holder);
@@ -187,13 +187,19 @@ public static class LevelScene
         coinTrigger.AddComponent<BoxCollider2D>().isTrigger = true;
         coinTrigger.GetComponent<BoxCollider2D>().size = new Vector2(3, 2);
 
+        var capture = root.AddComponent<SN_DataManager>();
+        capture.carRoot = root.transform;
+        capture.carBody = body.transform;
+        capture.carFrontWheel = wheelBodies[0].transform;
+        capture.carRearWheel = wheelBodies[1].transform;
+
         var label = Make("NameLabel", body);
         Fill(label.AddComponent<SetPlayersName>());
         Make("LabelCanvas", label).AddComponent<Canvas>().enabled = false;
         return root;
     }
 
-    /// <summary>A rider prefab: hip and hands pinned to the car by joints that CharacterSpawner connects.</summary>
+    /// <summary>A rider prefab: hip and hands pinned to the car by joints that CharacterSpawner connects, and the bones a ghost replays.</summary>
     static GameObject Rider(string name, GameObject holder)
     {
         var root = Make(name, holder);
@@ -207,6 +213,10 @@ public static class LevelScene
         hand.AddComponent<Rigidbody2D>();
         hand.AddComponent<SpriteRenderer>();
         connection.handConnection = hand.AddComponent<HingeJoint2D>();
+        var bones = root.AddComponent<SN_CharacterBody>();
+        bones.hip = hip.transform;
+        bones.wrist = hand.transform;
+        Fill(bones);
         return root;
     }
 

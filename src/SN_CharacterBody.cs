@@ -12,7 +12,7 @@ public class SN_CharacterBody : MonoBehaviour
         // parents do not start capture.
         if (transform.parent.CompareTag("Player"))
         {
-            transform.root.GetComponent<SN_DataManager>().SetCharacter(this);
+            GetComponentInParent<SN_DataManager>().SetCharacter(this);
         }
     }
 }

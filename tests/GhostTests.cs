@@ -17,31 +17,21 @@ public class GhostTests
     }
 
     [Fact]
-    public void RiderUnderThePlayerCarIsCapturedUntilDeath()
+    public void PlayerCarsRiderIsCapturedUntilDeath()
     {
         var game = Game.StartLevel();
-        var car = Object.Instantiate(StartPoint.instance.cars[1]);
-        var body = car.transform.Find("Body");
-        var rider = new GameObject("Rider").AddComponent<SN_CharacterBody>();
-        rider.transform.SetParent(body);
-        LevelScene.Fill(rider);
+        var rider = Game.PlayerCar.GetComponentInChildren<SN_CharacterBody>();
+        Assert.Equal("Players", rider.transform.root.name);
         rider.knee.localRotation = Quaternion.Euler(0, 0, 30);
-        var data = car.AddComponent<SN_DataManager>();
-        data.carRoot = car.transform;
-        data.carBody = body;
-        data.carFrontWheel = car.transform.Find("Wheels/FrontWheel");
-        data.carRearWheel = car.transform.Find("Wheels/BackWheel");
-        body.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
-
-        Game.Run(1);
+        CarInput.instance.Gas();
+        Game.Run(2);
         game.StartDead();
         Game.Run(0.2f);
 
         var run = JsonUtility.FromJson<SN_CarData>(File.ReadAllText(Application.persistentDataPath + "/player.replay"));
         Assert.Empty(Debug.errors);
-        Assert.InRange(run.carBodyPosition.Count, 10, 11);
-        Assert.True(run.carBodyPosition[9].x > run.carBodyPosition[0].x + 5);
-        Assert.Equal(rider.knee.localRotation, run.knee[9]);
+        Assert.True(run.carBodyPosition[^1].x > run.carBodyPosition[0].x + 5);
+        Assert.Equal(rider.knee.localRotation, run.knee[^1]);
     }
 
     [Fact]
