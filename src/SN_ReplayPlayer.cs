@@ -54,8 +54,7 @@ public class SN_ReplayPlayer : MonoBehaviour
             for (int i = 0; i < carData.carBodyPosition.Count - 1; i++)
             {
                 float timeDelta = 0;
-                while (carFrontWheel.position.x != carData.frontWheelPosition[i + 1].x
-                    && carFrontWheel.position.y != carData.frontWheelPosition[i + 1].y)
+                while (timeDelta < 1)
                 {
                     carBody.position = Vector2.Lerp(carData.carBodyPosition[i], carData.carBodyPosition[i + 1], timeDelta);
                     carBody.rotation = Quaternion.Lerp(carData.carBodyRotation[i], carData.carBodyRotation[i + 1], timeDelta);
@@ -80,8 +79,8 @@ public class SN_ReplayPlayer : MonoBehaviour
                     body.foot.localRotation = Quaternion.Lerp(carData.foot[i], carData.foot[i + 1], timeDelta);
 
                     // Advances by 1 per frameInterval of scaled time. Example: 0.1 s at 60 fps
-                    // adds about 0.167 per frame. Lerp clamps t to 0..1, so the pose then holds at
-                    // sample i+1.
+                    // adds about 0.167 per frame. The segment ends on reaching 1, and the next one
+                    // starts at sample i+1.
                     timeDelta += Time.deltaTime / carData.frameInterval;
 
                     yield return null;

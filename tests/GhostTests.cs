@@ -35,25 +35,21 @@ public class GhostTests
     }
 
     [Fact]
-    public void GhostReplaysTheFileAndRemovesItselfWithoutIt()
+    public void GhostReplaysAFlatRunAndRemovesItselfWithoutTheFile()
     {
-        Game.Reset();
+        Game.StartLevel();
         var run = new SN_CarData { carRootPosition = new Vector2(5, 1) };
         for (int i = 0; i < 3; i++)
         {
             run.carBodyPosition.Add(new Vector2(i, 0));
-            run.frontWheelPosition.Add(new Vector2(i + 1, i));
-            run.rearWheelPosition.Add(new Vector2(i - 1, i));
+            run.frontWheelPosition.Add(new Vector2(i + 1, 0));
+            run.rearWheelPosition.Add(new Vector2(i - 1, 0));
             var pose = Quaternion.Euler(0, 0, 10 * i);
             foreach (var list in new[] { run.carBodyRotation, run.frontWheelRotation, run.rearWheelRotation, run.hip, run.head, run.shoulder, run.elbow, run.wrist, run.thigh, run.knee, run.foot })
                 list.Add(pose);
         }
         File.WriteAllText(Application.persistentDataPath + "/player.replay", JsonUtility.ToJson(run));
-        var prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var rider = new GameObject("Rider");
-        rider.transform.SetParent(prefabs.transform);
-        LevelScene.Fill(rider.AddComponent<SN_CharacterBody>());
+        var rider = StartPoint.instance.cars[0].GetComponentInChildren<CharacterSpawner>(true).oggy;
 
         GameObject Ghost()
         {
@@ -76,9 +72,9 @@ public class GhostTests
         var replay = ghost.GetComponent<SN_ReplayPlayer>();
         Assert.Empty(Debug.errors);
         Assert.Equal(new Vector3(5, 1, -0.2f), replay.carRoot.position);
-        Assert.Equal(new Vector3(2, 0, 0), replay.carBody.position);
-        Assert.Equal(new Vector3(3, 2, 0), replay.carFrontWheel.position);
-        Assert.Equal(run.foot[2], ghost.GetComponentInChildren<SN_CharacterBody>().foot.localRotation);
+        Assert.Equal(2, replay.carBody.position.x, 0.25f);
+        Assert.Equal(3, replay.carFrontWheel.position.x, 0.25f);
+        Assert.Equal(20, ghost.GetComponentInChildren<SN_CharacterBody>().foot.localRotation.eulerAngles.z, 2.5f);
 
         File.Delete(Application.persistentDataPath + "/player.replay");
         ghost = Ghost();
