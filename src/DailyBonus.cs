@@ -26,8 +26,6 @@ public class DailyBonus : MonoBehaviour
     void SetFreeVehicle()
     {
 
-        // The last date is not written here, so this branch repeats on every Start until
-        // SetLastDate is called elsewhere.
         if (DateTimeManager.GetLastDate() != DateTimeManager.GetCurrentDate())
         {
             int index = PlayerPrefs.GetInt(VEHICLE_KEY, 0);
@@ -69,6 +67,7 @@ public class DailyBonus : MonoBehaviour
             }
             Debug.Log("newIndex = " + newIndex);
             PlayerPrefs.SetInt(VEHICLE_KEY, newIndex);
+            DateTimeManager.SetLastDate();
             
             EnableCarButton(newIndex);
         }

@@ -327,12 +327,12 @@ public class MenuTests
         Assert.Equal("3200", Open().coinText.text);
         Assert.Equal(Enumerable.Range(0, 6).Select(i => i == 5), cars.Select(b => b.interactable));
         Open();
-        Assert.Equal(3300, PlayerPrefs.GetInt("Coins"));
-        Assert.Equal(Enumerable.Range(0, 6).Select(i => i == 0), cars.Select(b => b.interactable));
-        DateTimeManager.SetLastDate();
+        Assert.Equal(3200, PlayerPrefs.GetInt("Coins"));
+        Assert.All(cars, b => Assert.False(b.interactable));
+        PlayerPrefs.SetString("BlahBlahBlackSheep", DateTime.Today.AddDays(-1).ToString("d"));
         Open();
         Assert.Equal(3300, PlayerPrefs.GetInt("Coins"));
-        Assert.All(cars, b => Assert.False(b.interactable));
+        Assert.Equal(Enumerable.Range(0, 6).Select(i => i == 0), cars.Select(b => b.interactable));
 
         Assert.True(DateTimeManager.IsButtonEnabled());
         DateTimeManager.SetStartTimeOfButtonClick();
