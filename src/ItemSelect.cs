@@ -70,6 +70,17 @@ public class ItemSelect : MonoBehaviour
     }
 
     /// <summary>
+    /// The screen's arrows: step is +1 or -1 through the current list, wrapping at either end.
+    /// </summary>
+    public void ChangeCar(int step)
+    {
+        GameObject[] cars = Cars;
+        cars[currentCar].SetActive(false);
+        currentCar = (currentCar + step + cars.Length) % cars.Length;
+        cars[currentCar].SetActive(true);
+    }
+
+    /// <summary>
     /// Keeps the shown car as the character's car when it is open.
     /// </summary>
     public void SelectCurrent()

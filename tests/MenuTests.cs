@@ -303,6 +303,30 @@ public class MenuTests
     }
 
     [Fact]
+    public void CarArrowsWrapShowTheLockedTintAndOnlyAnOpenCarIsKept()
+    {
+        Game.Reset();
+        PlayerPrefs.SetInt("UnlockPlayerCar2", 1);
+        var m = Menu();
+        var cars = m.carSelection;
+        var locked = cars.playerCarGRP[1].AddComponent<SpriteRenderer>();
+        m.CarOn();
+        cars.ChangeCar(-1);
+        Assert.True(cars.playerCarGRP[2].activeSelf && !cars.playerCarGRP[0].activeSelf);
+        m.CarSelected();
+        Assert.Equal(2, PlayerPrefs.GetInt("SelectedCar"));
+
+        m.CarOn();
+        cars.ChangeCar(1);
+        cars.ChangeCar(1);
+        Assert.True(cars.playerCarGRP[1].activeSelf && !cars.playerCarGRP[0].activeSelf);
+        Assert.Equal(cars.lockedColor, locked.color);
+        m.CarSelected();
+        Assert.Equal(2, PlayerPrefs.GetInt("SelectedCar"));
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
     public void DailyBonusPaysEachNewDayAndOffersThatDaysCarButtonAndTheTimerWaitsThreeHours()
     {
         Game.Reset();
