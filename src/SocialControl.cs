@@ -113,9 +113,9 @@ public class SocialControl : MonoBehaviour
 	 
 	        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 	        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-	        // The current activity comes from Unity's player activity class, and startActivity
+	        // The current activity is UnityPlayer's static field, and startActivity
 	        // hands the intent to the system.
-	        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayerActivity");
+	        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 	        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 	 
 	        currentActivity.Call ("startActivity", intentObject);

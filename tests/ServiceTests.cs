@@ -158,6 +158,7 @@ public class ServiceTests
 
         social.shareScreen();
         Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.jpg"));
+        Assert.Contains(AndroidJavaObject.calls, c => c.className == "com.unity3d.player.UnityPlayer" && c.method == "currentActivity");
         Assert.Contains(AndroidJavaObject.calls, c => c.className == "activity" && c.method == "startActivity");
 
         int back = 0;
