@@ -96,7 +96,9 @@ public static class LevelScene
         finish.transform.position = new Vector3(FinishX, 20, 0);
         finish.AddComponent<BoxCollider2D>().isTrigger = true;
         finish.GetComponent<BoxCollider2D>().size = new Vector2(2, 40);
-        Fill(finish.AddComponent<LevelCompleteScript>());
+        var complete = finish.AddComponent<LevelCompleteScript>();
+        complete.currentLevelID = PlayerPrefs.GetInt("SelectedTheme");
+        Fill(complete);
 
         // A few props in the car's path: bottles to crush and the road checkpoints.
         for (int i = 1; i <= 2; i++)

@@ -35,7 +35,8 @@ public static class Program
         int stars = 0;
         foreach (var star in win.stars) if (star.activeSelf) stars++;
         Console.WriteLine($"Level complete: distance {win.distanceTXT.text} m, coins {win.coinsTXT.text}, stars {stars}");
-        Console.WriteLine($"Saved: LevelNumber {PlayerPrefs.GetInt("LevelNumber")}, SelectedLevel {PlayerPrefs.GetInt("SelectedLevel")}, best score {PlayerPrefs.GetFloat("VillageTheme_BestScore")}");
+        string theme = new[] { "VillageTheme", "TownTheme", "JungleTheme", "HillsTheme" }[PlayerPrefs.GetInt("SelectedTheme")];
+        Console.WriteLine($"Saved: LevelNumber {PlayerPrefs.GetInt("LevelNumber")}, SelectedLevel {PlayerPrefs.GetInt("SelectedLevel")}, {theme} best score {PlayerPrefs.GetFloat(theme + "_BestScore")}");
         PlayerPrefs.Save();
         return 0;
     }

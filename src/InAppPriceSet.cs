@@ -13,7 +13,7 @@ public class InAppPriceSet : MonoBehaviour
 
     public void ShowPrice()
     {
-        for (int i = 0; i < items.Length && i < priceTXT.Length; i++)
+        for (int i = 0; i < items.Length; i++)
         {
             priceTXT[i].text = string.Format("{0}", items[i].costToUnlock);
         }

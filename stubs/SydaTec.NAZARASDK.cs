@@ -15,10 +15,8 @@ namespace SydaTec.NAZARASDK
 
         public static class TreasureData
         {
-            /// <summary>How many times the logged events were asked to be uploaded.</summary>
-            public static int uploads;
-
-            public static void uploadEventsTD() => uploads++;
+            /// <summary>There is no analytics server; events stay in the list.</summary>
+            public static void uploadEventsTD() { }
         }
     }
 

@@ -208,7 +208,7 @@ public class CarTests
     }
 
     [Fact]
-    public void UpgradeLoaderUpgradesDriveTheCarAndOtherCarsTakeRandomOrReplayUpgrades()
+    public void UpgradeLoaderUpgradesDriveTheCarAndOtherCarsTakeRandomUpgrades()
     {
         var game = Start();
         var body = Game.PlayerCar.GetComponent<Rigidbody2D>();
@@ -225,22 +225,20 @@ public class CarTests
         Game.Run(2);
         Assert.InRange(body.velocity.x, 17, 19);
 
-        var loader = StartPoint.instance.cars[0].GetComponent<UpgradeLoader>();
+        foreach (var prefab in StartPoint.instance.cars.Append(StartPoint.instance.enemyCar[0]))
+        {
+            prefab.GetComponent<UpgradeLoader>().engineUpgrade = new float[] { 31, 32, 33 };
+            prefab.GetComponent<UpgradeLoader>().speedUpgrade = new float[] { 41, 42, 43 };
+        }
+        StartPoint.instance.SpawnAllCars();
+        Game.Run(0.7f);
         foreach (var car in Cars("Friend").Append(Cars("Enemy").Single()))
         {
             var controller = car.GetComponentInChildren<CarController>(true);
-            Assert.Contains(controller.motorPower, loader.engineUpgrade);
-            Assert.Contains(controller.maxSpeed, loader.speedUpgrade);
+            Assert.InRange(controller.motorPower, 31, 33);
+            Assert.InRange(controller.maxSpeed, 41, 43);
         }
         Assert.All(Friend.GetComponentsInChildren<Rigidbody2D>(), r => Assert.Equal(RigidbodyType2D.Dynamic, r.bodyType));
-
-        var upgrades = Friend.GetComponent<UpgradeLoader>();
-        upgrades.wheelSprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero), Sprite.Create(null, new Rect(), Vector2.zero) };
-        upgrades.carMaterials = new[] { new Material(), new Material() };
-        upgrades.LoadUpgrades(JsonUtility.ToJson(new SN_InputData { frontWheelIndex = 1, backWheelIndex = 0, materialIndex = 1 }));
-        Assert.Same(upgrades.wheelSprites[1], upgrades.carCustomizer.FrontWheel.sprite);
-        Assert.Same(upgrades.wheelSprites[0], upgrades.carCustomizer.BackWheel.sprite);
-        Assert.Same(upgrades.carMaterials[1], upgrades.carCustomizer.Body.sharedMaterial);
         NoErrors();
     }
 

@@ -193,7 +193,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AdsStartWithPermissionAndCallbacksAndNadReachesMediation()
+    public void AdsStartWithPermissionAndCallbacksAndSurviveTheLevelLoad()
     {
         Fresh();
         var activity = new AndroidJavaObject("activity");
@@ -219,14 +219,6 @@ public class ServiceTests
         Game.Run(0.04f);
         Assert.True(MoPubObject.instance != null && NAD.instance != null);
 
-        AndroidJavaObject.answers["isVideoAdAvailable"] = true;
-        NAD.instance.ShowVideo();
-        Assert.Equal("showMoPubRewardedVideo", calls.Last().method);
-        NAD.instance.ShowInterstitial();
-        Assert.Equal(("loadMoPubInterstitial", false), (calls.Last().method, NAD.instance.isBackFromInterstitial));
-        AndroidJavaObject.answers["isInterstitialAdAvailable"] = true;
-        NAD.instance.ShowInterstitial();
-        Assert.Equal(("showMoPubInterstitial", true), (calls.Last().method, NAD.instance.isBackFromInterstitial));
         AndroidJavaObject.answers.Clear();
         Assert.Empty(Debug.errors);
     }

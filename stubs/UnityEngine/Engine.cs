@@ -172,6 +172,8 @@ namespace UnityEngine
             down.Clear(); down.UnionWith(pressed); pressed.Clear();
             Time.Advance(seconds);
 
+            foreach (var m in Running())
+                if (started.Add(m)) Send(m, "Start");
             if (Time.timeScale > 0)
             {
                 foreach (var m in Running()) Send(m, "FixedUpdate");
@@ -379,7 +381,11 @@ namespace UnityEngine
         // ---- scenes ----
         internal static AsyncOperation RequestLoad(string name, bool async)
         {
-            if (!builders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+            if (!builders.ContainsKey(name))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                return null;
+            }
             var op = new AsyncOperation { scene = name, async = async };
             loads.Add(op);
             return op;
