@@ -172,15 +172,13 @@ namespace UnityEngine
             down.Clear(); down.UnionWith(pressed); pressed.Clear();
             Time.Advance(seconds);
 
-            foreach (var m in Running())
-                if (started.Add(m)) Send(m, "Start");
+            StartNew();
             if (Time.timeScale > 0)
             {
                 foreach (var m in Running()) Send(m, "FixedUpdate");
                 Physics2D.Step(Time.deltaTime);
             }
-            foreach (var m in Running())
-                if (started.Add(m)) Send(m, "Start");
+            StartNew();
             foreach (var m in Running()) if (started.Contains(m)) Send(m, "Update");
             RunCoroutines(false);
             foreach (var t in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToList())
@@ -199,6 +197,13 @@ namespace UnityEngine
             LoadPending();
             all.RemoveAll(c => c.destroyed);
             started.RemoveWhere(m => m.destroyed);
+        }
+
+        /// <summary>Start for scripts woken since the last pass: before the frame's physics, and again for those made during it.</summary>
+        static void StartNew()
+        {
+            foreach (var m in Running())
+                if (started.Add(m)) Send(m, "Start");
         }
 
         // ---- coroutines ----
