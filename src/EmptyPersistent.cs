@@ -59,8 +59,8 @@ public class EmptyPersistent : MonoBehaviour
     IEnumerator LoadAfterWait(string levelName)
     {
         progress.gameObject.SetActive(false);
-        // The bar stays hidden through the 30-second wait and only appears once loading begins.
-        yield return new WaitForSeconds(30f);
+        // The bar stays hidden through the one-second wait and only appears once loading begins.
+        yield return new WaitForSeconds(1f);
         progress.gameObject.SetActive(true);
         progress.value = 0;
 

@@ -80,7 +80,8 @@ public class Persistent : MonoBehaviour {
 
 		// Activation is released only when the preloaded level is the selected one; otherwise the
 		// held operation stays paused and LoadFresh below starts a separate load.
-		if (AsyncTheme == PlayerPrefs.GetInt("SelectedLevel")) {
+		bool preloaded = AsyncTheme == PlayerPrefs.GetInt("SelectedLevel");
+		if (preloaded) {
 			asyncWait.allowSceneActivation = true;
 		}
 		// Resetting the theme and all preload flags lets every level be preloaded again after this
@@ -112,7 +113,7 @@ public class Persistent : MonoBehaviour {
 		asyncWait23 = 0;
 		asyncWait24 = 0;
 
-		LoadFresh ();
+		if (!preloaded) LoadFresh ();
 	}
 
 
@@ -255,9 +256,10 @@ public class Persistent : MonoBehaviour {
 			}
 
 			// A new load starts only when nothing was preloaded before (theme -1) or the same
-			// level is selected; picking a different level after a preload only records the new
-			// theme.
+			// level is selected; picking a different level after a preload starts nothing and
+			// keeps the preloaded level's theme.
 			if( asyncValid == true && !(AsyncTheme != levelTemp && AsyncTheme != -1)){
+				AsyncTheme = levelTemp;
 				asyncWait = SceneManager.LoadSceneAsync("Level" + levelTemp);
 				// Holding activation keeps the scene from switching until Load sets this back to
 				// true.
@@ -266,7 +268,6 @@ public class Persistent : MonoBehaviour {
 				Invoke( "ShowLoading", 0.1f);
 			}
 		}
-		AsyncTheme = levelTemp;
 	}
 
 	/// <summary>

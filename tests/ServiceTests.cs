@@ -75,7 +75,7 @@ public class ServiceTests
         loader.Load();
         Assert.Equal(1, group.alpha);
         Game.Run(0.5f);
-        Assert.Equal(("Level2", 2), (Scene, levelBuilds));
+        Assert.Equal(("Level2", 1), (Scene, levelBuilds));
 
         loader.Unload();
         EngineHost.Step();
@@ -90,14 +90,21 @@ public class ServiceTests
         Game.Run(0.06f);
         Assert.InRange(bar.value, 0.01f, 0.1f);
         Game.Run(0.1f);
-        Assert.Equal(3, levelBuilds);
+        Assert.Equal(2, levelBuilds);
         loader.LoadGame();
         Game.Run(0.1f);
-        Assert.Equal(("Level2", 4, 0.9f), (Scene, levelBuilds, bar.value));
+        Assert.Equal(("Level2", 3, 0.9f), (Scene, levelBuilds, bar.value));
 
         SceneManager.LoadScene("MainMenu");
         Game.Run(0.04f);
         Assert.Equal(loader, Object.FindObjectsOfType<Persistent>().Single());
+        PlayerPrefs.SetInt("SelectedLevel", 5);
+        loader.LoadASync();
+        PlayerPrefs.SetInt("SelectedLevel", 2);
+        loader.LoadASync();
+        loader.Load();
+        Game.Run(0.1f);
+        Assert.Equal(("Level2", 4), (Scene, levelBuilds));
         Assert.Empty(Debug.errors);
     }
 
@@ -119,14 +126,15 @@ public class ServiceTests
         Assert.Equal((0f, true), (group.alpha, canvas.enabled));
         loader.Load();
         Assert.Equal(1, group.alpha);
-        LoadsLevel3After(29.4f);
+        LoadsLevel3After(0.4f);
 
         loader = LoadingCanvas<EmptyPersistent>("Loading");
         group = loader.GetComponent<CanvasGroup>();
         group.alpha = 0;
+        Game.Run(0.5f);
         loader.Retry();
         Assert.Equal(1, group.alpha);
-        LoadsLevel3After(1);
+        LoadsLevel3After(0.5f);
 
         LoadingCanvas<EmptyPersistent>("Loading").LoadGame();
         Game.Run(0.1f);
