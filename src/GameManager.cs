@@ -345,14 +345,13 @@ public class GameManager : MonoBehaviour
         int carID = PlayerPrefs.GetInt("SelectedCar");
         int fuelLevel = PlayerPrefs.GetInt("Fuel" + carID);
         // The check uses the upgrade table price, but the deduction is always 400.
-        if (fuelLevel < carUpgradeLoader.fuelUpgrade.Length && Coins >= carUpgradeLoader.fuelUpgrade[fuelLevel])
+        if (fuelLevel + 1 < carUpgradeLoader.fuelUpgrade.Length && Coins >= carUpgradeLoader.fuelUpgrade[fuelLevel])
         {
             Coins = Coins - 400;
             SaveCoinsToDisk();
             PlayerPrefs.SetInt("Fuel" + carID, PlayerPrefs.GetInt("Fuel" + carID) + 1);
-            // FuelTime becomes the next table entry after the level bump. The bounds check only
-            // covers the old level, so the array needs an entry one past the last purchasable
-            // level.
+            // FuelTime becomes the next table entry after the level bump. The bounds check keeps
+            // that entry inside the table, so the last entry is the top level.
             FuelTime = carUpgradeLoader.fuelUpgrade[PlayerPrefs.GetInt("Fuel" + carID)];
             PlayerPrefs.SetInt("FuelUpgradeTutorial", 1);
             fuelUpgradeUI[0].GetComponentInParent<Animator>().enabled = false;

@@ -153,6 +153,10 @@ public class RaceTests
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(0.3f, game.FuelTime);
         Assert.True(game.fuelUpgradeUI[1].activeSelf);
+        PlayerPrefs.SetInt("Fuel0", 3);
+        game.AddCoin(400);
+        game.UpgradeFuelTime();
+        Assert.Equal(3, PlayerPrefs.GetInt("Fuel0"));
         Assert.Empty(Debug.errors);
     }
 
