@@ -344,8 +344,9 @@ public class GameManager : MonoBehaviour
     {
         int carID = PlayerPrefs.GetInt("SelectedCar");
         int fuelLevel = PlayerPrefs.GetInt("Fuel" + carID);
-        // The check uses the upgrade table price, but the deduction is always 400.
-        if (fuelLevel + 1 < carUpgradeLoader.fuelUpgrade.Length && Coins >= carUpgradeLoader.fuelUpgrade[fuelLevel])
+        // Every level costs 400 coins, the sum DeadFuel offers the upgrade at; the table holds
+        // fuel times.
+        if (fuelLevel + 1 < carUpgradeLoader.fuelUpgrade.Length && Coins >= 400)
         {
             Coins = Coins - 400;
             SaveCoinsToDisk();

@@ -153,6 +153,8 @@ public class RaceTests
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(0.3f, game.FuelTime);
         Assert.True(game.fuelUpgradeUI[1].activeSelf);
+        game.UpgradeFuelTime();
+        Assert.Equal((1, 100), (PlayerPrefs.GetInt("Fuel0"), PlayerPrefs.GetInt("Coins")));
         PlayerPrefs.SetInt("Fuel0", 3);
         game.AddCoin(400);
         game.UpgradeFuelTime();
