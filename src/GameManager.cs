@@ -683,28 +683,28 @@ public class GameManager : MonoBehaviour
         {
             // The 15-unit start offset is removed so stored best scores match the shown distance.
             float currentValue = Mathf.Floor(player.position.x - 15);
-            if (PlayerPrefs.GetInt("SelectedLevel") == 0)
+            if (PlayerPrefs.GetInt("SelectedTheme") == 0)
             {
                 if (currentValue > PlayerPrefs.GetFloat("VillageTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("VillageTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 1)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
             {
                 if (currentValue > PlayerPrefs.GetFloat("TownTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("TownTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 2)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 2)
             {
                 if (currentValue > PlayerPrefs.GetFloat("JungleTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("JungleTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 3)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
             {
                 if (currentValue > PlayerPrefs.GetFloat("HillsTheme_BestScore"))
                 {

@@ -176,13 +176,14 @@ public class RaceTests
         Assert.Equal(("YOUR_LEADERBOARD_ID", 300), GPAndroid.scores.Single());
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_10" }, GPAndroid.achievements);
 
-        game = Game.StartLevel();
+        game = Game.StartLevel(1);
         game.carResetvalue.PhraseName = "{0}";
         AndroidJavaObject.answers["isVideoAdAvailable"] = true;
         game.AddCoin(250);
         MoveTo(515);
         Crash(game);
         Assert.True(game.youLostMenu.activeSelf && !game.gameOverWin.activeSelf);
+        Assert.Equal(500, PlayerPrefs.GetFloat("VillageTheme_BestScore"));
         Assert.Equal("200", Text(game.carResetvalue));
         Assert.Equal(game.buttonOn, game.coinReviveButton.GetComponent<Image>().color);
         Assert.True(game.watchingAddButton.GetComponent<Button>().interactable);
