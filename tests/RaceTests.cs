@@ -263,6 +263,7 @@ public class RaceTests
         Assert.Equal(RigidbodyType2D.Static, Game.PlayerCar.GetComponent<Rigidbody2D>().bodyType);
         var win = game.youWinMenu.GetComponentInChildren<WinGame>();
         Assert.Equal(new[] { true, true, false }, win.stars.Select(s => s.activeSelf));
+        Assert.Equal(2, PlayerPrefs.GetInt("0_5_StarCount"));
         Assert.Equal(LevelScene.FinishX.ToString(), win.distanceTXT.text);
         Assert.Equal("loadMoPubRewardedVideo", AndroidJavaObject.calls.Last().method);
         Assert.Empty(Debug.errors);
