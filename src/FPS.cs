@@ -47,7 +47,7 @@ public class FPS : MonoBehaviour
         timeleft -= Time.deltaTime;
         // Each frame adds its own rate, e.g. a 0.02 s frame at timeScale 1 adds 50. At timeScale 0
         // it adds nothing.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         // Interval ended - update GUI text and start new interval

@@ -514,6 +514,11 @@ public class MenuTests
         Assert.Equal(("50.00", Color.green), (inGame.GetComponent<TextMeshProUGUI>().text, inGame.GetComponent<TextMeshProUGUI>().color));
         Game.Run(2, 0.2f);
         Assert.Equal(Color.red, inGame.GetComponent<TextMeshProUGUI>().color);
+        Time.timeScale = 0;
+        Game.Run(1);
+        Time.timeScale = 1;
+        Game.Run(0.3f);
+        Assert.Equal(("5.25", Color.red), (inGame.GetComponent<TextMeshProUGUI>().text, inGame.GetComponent<TextMeshProUGUI>().color));
         Assert.Empty(Debug.errors);
     }
 
