@@ -624,7 +624,7 @@ public class GameManager : MonoBehaviour
         timeleft -= Time.deltaTime;
         // Adds the instantaneous fps at the current time scale; each 0.5 s the average is stored
         // in deviceFPS.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         if (timeleft <= 0.0)
