@@ -1739,9 +1739,8 @@ public class GameManager : MonoBehaviour
 
     public void StopDeathCoroutine()
     {
-        // This creates a new iterator and stops that, so the coroutine started by StartDead keeps
-        // running.
-        System.Collections.IEnumerator asd = Dead();
+        // Stops the coroutine that StartDead started.
+        System.Collections.IEnumerator asd = deadCar;
         StopCoroutine(asd);
     }
 
