@@ -756,6 +756,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            coinReviveButton.GetComponent<Button>().interactable = false;
             coinReviveButton.GetComponent<Image>().color = buttonOff;
         }
     }
@@ -1669,6 +1670,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
+                    coinReviveButton.GetComponent<Button>().interactable = false;
                     coinReviveButton.GetComponent<Image>().color = buttonOff;
                 }
                 // Records whether the video revive was offered, for the race-end analytics.
@@ -1880,6 +1882,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
+                coinReviveButton.GetComponent<Button>().interactable = false;
                 coinReviveButton.GetComponent<Image>().color = buttonOff;
             }
             videoShown = "WatchVideoOff";
