@@ -2116,8 +2116,8 @@ public class GameManager : MonoBehaviour
         param.Add("Coins_earned", Coins.ToString());
         param.Add("DeathviaObstacle", deathReason);
         param.Add("FuelsCollected", PlayerPrefs.GetInt("FuelRevive").ToString());
-        // FuelsLeft is filled from the coin label text.
-        param.Add("FuelsLeft", CoinTXT.text.ToString());
+        // FuelsLeft is the fuel left in the tank.
+        param.Add("FuelsLeft", TotalFuel.ToString());
         if (firstrace == 0)
         {
             TDLog_LogEvent("First_Race_End", param);
@@ -2181,7 +2181,7 @@ public class GameManager : MonoBehaviour
         param.Add("CoinsSpent", samosaSpend.ToString());
         param.Add("FuelsCollected", PlayerPrefs.GetInt("FuelRevive").ToString());
         param.Add("DeathObstacle", deathReason);
-        param.Add("FuelsLeft", CoinTXT.text.ToString());
+        param.Add("FuelsLeft", TotalFuel.ToString());
         // The race counter is raised before it is read, so the first race reports 1.
         PlayerPrefs.SetInt("RaceNumber", (PlayerPrefs.GetInt("RaceNumber") + 1));
         param.Add("RaceNumber", PlayerPrefs.GetInt("RaceNumber", 1).ToString());
