@@ -344,15 +344,15 @@ public class GameManager : MonoBehaviour
     {
         int carID = PlayerPrefs.GetInt("SelectedCar");
         int fuelLevel = PlayerPrefs.GetInt("Fuel" + carID);
-        // The check uses the upgrade table price, but the deduction is always 400.
-        if (fuelLevel < carUpgradeLoader.fuelUpgrade.Length && Coins >= carUpgradeLoader.fuelUpgrade[fuelLevel])
+        // Every level costs 400 coins, the sum DeadFuel offers the upgrade at; the table holds
+        // fuel times.
+        if (fuelLevel + 1 < carUpgradeLoader.fuelUpgrade.Length && Coins >= 400)
         {
             Coins = Coins - 400;
             SaveCoinsToDisk();
             PlayerPrefs.SetInt("Fuel" + carID, PlayerPrefs.GetInt("Fuel" + carID) + 1);
-            // FuelTime becomes the next table entry after the level bump. The bounds check only
-            // covers the old level, so the array needs an entry one past the last purchasable
-            // level.
+            // FuelTime becomes the next table entry after the level bump. The bounds check keeps
+            // that entry inside the table, so the last entry is the top level.
             FuelTime = carUpgradeLoader.fuelUpgrade[PlayerPrefs.GetInt("Fuel" + carID)];
             PlayerPrefs.SetInt("FuelUpgradeTutorial", 1);
             fuelUpgradeUI[0].GetComponentInParent<Animator>().enabled = false;
@@ -624,7 +624,7 @@ public class GameManager : MonoBehaviour
         timeleft -= Time.deltaTime;
         // Adds the instantaneous fps at the current time scale; each 0.5 s the average is stored
         // in deviceFPS.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         if (timeleft <= 0.0)
@@ -683,28 +683,28 @@ public class GameManager : MonoBehaviour
         {
             // The 15-unit start offset is removed so stored best scores match the shown distance.
             float currentValue = Mathf.Floor(player.position.x - 15);
-            if (PlayerPrefs.GetInt("SelectedLevel") == 0)
+            if (PlayerPrefs.GetInt("SelectedTheme") == 0)
             {
                 if (currentValue > PlayerPrefs.GetFloat("VillageTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("VillageTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 1)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
             {
                 if (currentValue > PlayerPrefs.GetFloat("TownTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("TownTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 2)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 2)
             {
                 if (currentValue > PlayerPrefs.GetFloat("JungleTheme_BestScore"))
                 {
                     PlayerPrefs.SetFloat("JungleTheme_BestScore", currentValue);
                 }
             }
-            else if (PlayerPrefs.GetInt("SelectedLevel") == 3)
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
             {
                 if (currentValue > PlayerPrefs.GetFloat("HillsTheme_BestScore"))
                 {
@@ -756,6 +756,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            coinReviveButton.GetComponent<Button>().interactable = false;
             coinReviveButton.GetComponent<Image>().color = buttonOff;
         }
     }
@@ -1669,6 +1670,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
+                    coinReviveButton.GetComponent<Button>().interactable = false;
                     coinReviveButton.GetComponent<Image>().color = buttonOff;
                 }
                 // Records whether the video revive was offered, for the race-end analytics.
@@ -1739,9 +1741,8 @@ public class GameManager : MonoBehaviour
 
     public void StopDeathCoroutine()
     {
-        // This creates a new iterator and stops that, so the coroutine started by StartDead keeps
-        // running.
-        System.Collections.IEnumerator asd = Dead();
+        // Stops the coroutine that StartDead started.
+        System.Collections.IEnumerator asd = deadCar;
         StopCoroutine(asd);
     }
 
@@ -1881,6 +1882,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
+                coinReviveButton.GetComponent<Button>().interactable = false;
                 coinReviveButton.GetComponent<Image>().color = buttonOff;
             }
             videoShown = "WatchVideoOff";
@@ -2114,8 +2116,8 @@ public class GameManager : MonoBehaviour
         param.Add("Coins_earned", Coins.ToString());
         param.Add("DeathviaObstacle", deathReason);
         param.Add("FuelsCollected", PlayerPrefs.GetInt("FuelRevive").ToString());
-        // FuelsLeft is filled from the coin label text.
-        param.Add("FuelsLeft", CoinTXT.text.ToString());
+        // FuelsLeft is the fuel left in the tank.
+        param.Add("FuelsLeft", TotalFuel.ToString());
         if (firstrace == 0)
         {
             TDLog_LogEvent("First_Race_End", param);
@@ -2179,7 +2181,7 @@ public class GameManager : MonoBehaviour
         param.Add("CoinsSpent", samosaSpend.ToString());
         param.Add("FuelsCollected", PlayerPrefs.GetInt("FuelRevive").ToString());
         param.Add("DeathObstacle", deathReason);
-        param.Add("FuelsLeft", CoinTXT.text.ToString());
+        param.Add("FuelsLeft", TotalFuel.ToString());
         // The race counter is raised before it is read, so the first race reports 1.
         PlayerPrefs.SetInt("RaceNumber", (PlayerPrefs.GetInt("RaceNumber") + 1));
         param.Add("RaceNumber", PlayerPrefs.GetInt("RaceNumber", 1).ToString());
@@ -2539,9 +2541,10 @@ public class GameManager : MonoBehaviour
         // Stars are three minus one per crash or empty tank, never below one; for example two
         // penalties give 1 star and zero give 3.
         int c = Mathf.Max(1, 3 - negativeStar);
-        // LevelComplete has already advanced LevelNumber, so the star key uses LevelNumber - 1 for
-        // the level just played.
-        PlayerPrefs.SetInt(PlayerPrefs.GetInt("SelectedTheme") + "_" + (PlayerPrefs.GetInt("LevelNumber") - 1) + "_StarCount", c);
+        // LevelComplete has already advanced LevelNumber, and after a theme's last level also
+        // SelectedTheme (LevelNumber back to 0), so the star key steps both back to the level
+        // just played.
+        PlayerPrefs.SetInt((PlayerPrefs.GetInt("SelectedTheme") + (PlayerPrefs.GetInt("LevelNumber") == 0 ? 3 : 0)) % 4 + "_" + (PlayerPrefs.GetInt("LevelNumber") + 5) % 6 + "_StarCount", c);
         TDLog_uploadEventsTD();
         // 6, 12 and 18 are where LevelComplete moves into a new theme and 0 is after the last
         // theme wraps, so only the home button is shown there.

@@ -153,6 +153,12 @@ public class RaceTests
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(0.3f, game.FuelTime);
         Assert.True(game.fuelUpgradeUI[1].activeSelf);
+        game.UpgradeFuelTime();
+        Assert.Equal((1, 100), (PlayerPrefs.GetInt("Fuel0"), PlayerPrefs.GetInt("Coins")));
+        PlayerPrefs.SetInt("Fuel0", 3);
+        game.AddCoin(400);
+        game.UpgradeFuelTime();
+        Assert.Equal(3, PlayerPrefs.GetInt("Fuel0"));
         Assert.Empty(Debug.errors);
     }
 
@@ -170,13 +176,14 @@ public class RaceTests
         Assert.Equal(("YOUR_LEADERBOARD_ID", 300), GPAndroid.scores.Single());
         Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_10" }, GPAndroid.achievements);
 
-        game = Game.StartLevel();
+        game = Game.StartLevel(1);
         game.carResetvalue.PhraseName = "{0}";
         AndroidJavaObject.answers["isVideoAdAvailable"] = true;
         game.AddCoin(250);
         MoveTo(515);
         Crash(game);
         Assert.True(game.youLostMenu.activeSelf && !game.gameOverWin.activeSelf);
+        Assert.Equal(500, PlayerPrefs.GetFloat("VillageTheme_BestScore"));
         Assert.Equal("200", Text(game.carResetvalue));
         Assert.Equal(game.buttonOn, game.coinReviveButton.GetComponent<Image>().color);
         Assert.True(game.watchingAddButton.GetComponent<Button>().interactable);
@@ -256,6 +263,7 @@ public class RaceTests
         Assert.Equal(RigidbodyType2D.Static, Game.PlayerCar.GetComponent<Rigidbody2D>().bodyType);
         var win = game.youWinMenu.GetComponentInChildren<WinGame>();
         Assert.Equal(new[] { true, true, false }, win.stars.Select(s => s.activeSelf));
+        Assert.Equal(2, PlayerPrefs.GetInt("0_5_StarCount"));
         Assert.Equal(LevelScene.FinishX.ToString(), win.distanceTXT.text);
         Assert.Equal("loadMoPubRewardedVideo", AndroidJavaObject.calls.Last().method);
         Assert.Empty(Debug.errors);
