@@ -163,9 +163,9 @@ public class SN_InputDataManager : MonoBehaviour
         string path = Application.persistentDataPath + "/AI/";
         string name = string.Empty;
 
-        // Levels 0 to 3 map to four theme files. Any other value leaves name empty, so nothing is
+        // Themes 0 to 3 map to four theme files. Any other value leaves name empty, so nothing is
         // written.
-        if (PlayerPrefs.GetInt("SelectedLevel") == 0)
+        if (PlayerPrefs.GetInt("SelectedTheme") == 0)
         {
             // GetFloat returns 0 for an absent best score, so a first positive distance is always
             // written.
@@ -187,7 +187,7 @@ public class SN_InputDataManager : MonoBehaviour
             }
             Debug.Log("player current = " + currentDistance + " saved = " + PlayerPrefs.GetFloat("VillageTheme_BestScore"));
         }
-        else if (PlayerPrefs.GetInt("SelectedLevel") == 1)
+        else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
         {
             if (currentDistance > PlayerPrefs.GetFloat("TownTheme_BestScore") || !System.IO.File.Exists(path + "TownTheme_player.replay"))
             {
@@ -204,7 +204,7 @@ public class SN_InputDataManager : MonoBehaviour
                 }
             }
         }
-        else if (PlayerPrefs.GetInt("SelectedLevel") == 2)
+        else if (PlayerPrefs.GetInt("SelectedTheme") == 2)
         {
             if (currentDistance > PlayerPrefs.GetFloat("JungleTheme_BestScore") || !System.IO.File.Exists(path + "JungleTheme_player.replay"))
             {
@@ -221,7 +221,7 @@ public class SN_InputDataManager : MonoBehaviour
                 }
             }
         }
-        else if (PlayerPrefs.GetInt("SelectedLevel") == 3)
+        else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
         {
             if (currentDistance > PlayerPrefs.GetFloat("HillsTheme_BestScore") || !System.IO.File.Exists(path + "HillsTheme_player.replay"))
             {

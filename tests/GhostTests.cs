@@ -86,7 +86,7 @@ public class GhostTests
     [Fact]
     public void PlayersInputsAndLast40mAreRecordedUntilReturn()
     {
-        Game.StartLevel();
+        Game.StartLevel(1);
         var run = DriveAndPressReturn(6);
 
         float x = Game.PlayerCar.position.x;
