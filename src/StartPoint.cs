@@ -293,14 +293,14 @@ public class StartPoint : MonoBehaviour {
     /// one friend.
     /// </summary>
     public void ResetCarList(bool atStart) {
-        for(int i=0; i<friendsCarList.Count - 1; i++) {
+        for(int i=friendsCarList.Count - 1; i>=0; i--) {
             if (friendsCarList[i] == null) {
-                // Removing while counting upward shifts the next entry into index i, which the
-                // loop then skips; the bound also leaves the last entry unchecked.
-                friendsCarList.Remove(friendsCarList[i]);
+                // Counting down, a removal shifts only entries already checked; RemoveAt drops entry
+                // i itself, where Remove would drop the first equal name or destroyed car.
+                friendsCarList.RemoveAt(i);
                 string temp = friendsNameList[i];
                 currentActiveFriends.Remove(temp);
-                friendsNameList.Remove(friendsNameList[i]);
+                friendsNameList.RemoveAt(i);
             }
         }
 

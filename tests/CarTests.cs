@@ -58,6 +58,14 @@ public class CarTests
         Assert.Equal(2, Cars("Friend").Count(f => f.activeSelf));
         Assert.Equal(4, Cars("Friend").Length);
 
+        var pool = StartPoint.instance.friendsCarList;
+        for (int i = 0; i < 6; i++) StartPoint.instance.SpawnFriendsCar(true);
+        foreach (int i in new[] { 1, 2, 6 }) Object.Destroy(pool[i]);
+        EngineHost.Step();
+        StartPoint.instance.ResetCarList(true);
+        Assert.All(pool, c => Assert.True(c));
+        Assert.Equal(pool.Select(c => c.GetComponentInChildren<CharacterSpawner>(true).name), StartPoint.instance.friendsNameList);
+
         StartPoint.instance.CleanAllCars();
         Game.Run(0.1f);
         Assert.Empty(Cars(""));
