@@ -56,9 +56,6 @@ public class DeadTrigger : MonoBehaviour {
 							_rigidbodies[k].angularVelocity = 0;
 							_rigidbodies [k].bodyType = RigidbodyType2D.Kinematic;
 							_rigidbodies [k].simulated = false;
-							// Invoke is queued once per rigidbody, so DestroyCar and its counter
-							// decrement can run several times.
-							Invoke ("DestroyCar", 3);
 
 						} else {
 							GameManager.instance.friendsCarSpawned--;
@@ -66,6 +63,7 @@ public class DeadTrigger : MonoBehaviour {
 						}
 
 					}
+					Invoke ("DestroyCar", 3);
 				}
 
 			} else if (carController.controlType == CarController.ControlType.PLAYER)

@@ -186,7 +186,7 @@ public class CarTests
         Assert.All(friendBody.GetComponentsInChildren<Rigidbody2D>(), r => Assert.False(r.simulated));
         Game.Run(3);
         Assert.False(friend);
-        Assert.True(game.friendsCarSpawned < spawned);
+        Assert.Equal(spawned - 1, game.friendsCarSpawned);
         NoErrors();
     }
 
