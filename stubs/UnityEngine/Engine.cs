@@ -291,7 +291,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 DestroyComponent(c, c.gameObject.activeInHierarchy);
-                c.gameObject.components.Remove(c);
+                c.owner.components.Remove(c);
             }
             else obj.destroyed = true;
         }

@@ -151,8 +151,9 @@ namespace UnityEngine
     {
         [NonSerialized] internal GameObject owner;
         [NonSerialized] internal bool awoken;
-        public GameObject gameObject { get => owner; internal set => owner = value; }
-        public Transform transform => owner.transform;
+        // As in Unity, a destroyed component's object can no longer be reached.
+        public GameObject gameObject { get => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : owner; internal set => owner = value; }
+        public Transform transform => gameObject.transform;
         public string tag { get => owner.tag; set => owner.tag = value; }
         public override string name { get => owner.name; set => owner.name = value; }
         public bool CompareTag(string t) => owner.tag == t;
@@ -280,6 +281,8 @@ namespace UnityEngine
             return t;
         }
     }
+
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
