@@ -11,13 +11,14 @@ public class StatueCrush : MonoBehaviour {
     }
 
     /// <summary>
-    /// The short delay lets the hit settle; the collider is checked afterwards and may be gone by
-    /// then.
+    /// The short delay lets the hit settle; the collider's tag is read before it, as the collider
+    /// may be gone by then.
     /// </summary>
     IEnumerator OnTriggerEnter2D(Collider2D coll) {
+        string collTag = coll.tag;
         yield return new WaitForSeconds(0.1f);
 
-        if (coll.gameObject.CompareTag("CoinTrigger") || coll.gameObject.CompareTag("Ground")) {
+        if (collTag == "CoinTrigger" || collTag == "Ground") {
             crushFX.SetActive(true);
             GetComponent<SpriteRenderer>().enabled = false;
             for(int i=0; i<colliders.Length; i++) {

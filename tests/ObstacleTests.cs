@@ -78,6 +78,7 @@ public class ObstacleTests
         Action<MonoBehaviour> sprite = p => p.gameObject.AddComponent<SpriteRenderer>();
         var bottle = Prop<BottleCrush>(sprite);
         var statue = Prop<StatueCrush>(sprite);
+        var apart = Prop<StatueCrush>(p => { sprite(p); p.transform.position += Vector3.up * 50; });
         var coconut = Prop<CoconutCrush>();
         var dual = Prop<DualPumpkin>(p =>
         {
@@ -90,7 +91,7 @@ public class ObstacleTests
             p.transform.Find("throwPumpkin").gameObject.AddComponent<Rigidbody2D>();
         });
         var selfDestroying = Prop<BottleCrush>(p => { sprite(p); p.selfDestroy = true; });
-        var crushed = new Component[] { bottle, statue, coconut, Part<CoconutCrush>(dual, "crushPumpkin"), Part<CoconutCrush>(dual, "throwPumpkin") };
+        var crushed = new Component[] { bottle, statue, apart, coconut, Part<CoconutCrush>(dual, "crushPumpkin"), Part<CoconutCrush>(dual, "throwPumpkin") };
         void Check(bool whole) => Assert.All(crushed, c =>
         {
             Assert.NotEqual(whole, c.transform.Find("crushFX").gameObject.activeSelf);
@@ -98,10 +99,14 @@ public class ObstacleTests
             Assert.All(c.GetComponentsInChildren<Collider2D>(true), r => Assert.Equal(whole, r.enabled));
         });
 
+        var gone = new GameObject("gone", typeof(BoxCollider2D), typeof(Rigidbody2D)) { tag = "CoinTrigger" };
+        gone.transform.position = apart.transform.position;
+        EngineHost.Step();
+        UnityEngine.Object.Destroy(gone);
         Game.Run(0.5f);
         Check(false);
         Assert.True(Part<Rigidbody2D>(dual, "throwPumpkin").velocity.y > 0);
-        foreach (var p in new Component[] { bottle, statue, coconut, dual }) p.gameObject.SetActive(false);
+        foreach (var p in new Component[] { bottle, statue, apart, coconut, dual }) p.gameObject.SetActive(false);
         Check(true);
         Game.Run(2);
         Assert.True(selfDestroying == null);
