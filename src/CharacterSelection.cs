@@ -258,6 +258,10 @@ public class CharacterSelection : MonoBehaviour
 		motuColorSet.SetActive(value: false);
 		patluShape.SetActive(value: false);
 		patluColorSet.SetActive(value: false);
+		chingamShape.SetActive(value: false);
+		chingamColorSet.SetActive(value: false);
+		johnTheDonShape.SetActive(value: false);
+		johnTheDonColorSet.SetActive(value: false);
 		if (dressID == 0 && dressColorID == 0)
 		{
 			oggy = true;
@@ -275,11 +279,15 @@ public class CharacterSelection : MonoBehaviour
 		if (dressID == 2 && dressColorID == 2)
 		{
 			johnTheDon = true;
+			johnTheDonShape.SetActive(value: true);
+			johnTheDonColorSet.SetActive(value: true);
 			characterName.text = "JACK";
 		}
 		if (dressID == 3 && dressColorID == 3)
 		{
 			jack = true;
+			chingamShape.SetActive(value: true);
+			chingamColorSet.SetActive(value: true);
 			characterName.text = "COCROACHES";
 		}
 	}

@@ -131,7 +131,8 @@ public class MenuTests
             Assert.NotEqual(name, m.characterName.text);
             Game.Run(0.1f);
             Assert.Equal(name, m.characterName.text);
-            Assert.Equal(id == 1, m.patluShape.activeSelf);
+            Assert.Equal(new[] { 0, 0, 1, 1, 2, 2, 3, 3 }.Select(i => i == id), new[] { m.motuShape, m.motuColorSet, m.patluShape, m.patluColorSet,
+                m.johnTheDonShape, m.johnTheDonColorSet, m.chingamShape, m.chingamColorSet }.Select(o => o.activeSelf));
         }
         Assert.True(m.motuShape.activeSelf);
 
