@@ -6,9 +6,10 @@ public class ChangeLayer : MonoBehaviour
 {
     IEnumerator OnTriggerEnter2D(Collider2D coll)
     {
+        string collTag = coll.tag;
         // The short wait puts the tag check a frame after the trigger fires.
         yield return new WaitForSeconds(0.001f);
-        if (coll.gameObject.CompareTag("CoinTrigger"))
+        if (collTag == "CoinTrigger")
         {
             // Switches to layer 8 for three seconds, then back to 11.
             gameObject.layer = 8;
