@@ -298,8 +298,9 @@ public class CharacterSpawner : MonoBehaviour
         charac.transform.position = new Vector3(hipPosition.transform.position.x, hipPosition.transform.position.y, hipPosition.transform.position.z);       
         charac.transform.SetParent(transform);
 
-        // This branch is taken only for the AI control type.
-        if (control.controlType == CarController.ControlType.AI)
+        // As in SpawnCharacter, AI and ENEMY cars take this branch.
+        if (control.controlType == CarController.ControlType.AI ||
+            control.controlType == CarController.ControlType.ENEMY)
         {
             if (replayPlayer.aiType == SN_AIPlayer.AIType.PREVIOUS_PLAY)
             {
