@@ -58,9 +58,8 @@ public class StartPoint : MonoBehaviour {
     }
 
     public void SetFriendsName(string[] _names) {
-        // Names are only replaced when the list already holds entries, so an empty list stays
-        // empty.
-        if (friendsname.Count > 0) {
+        // Names are only replaced when some are given, so an empty array keeps the stored ones.
+        if (_names.Length > 0) {
             friendsname.Clear();
             friendsname.AddRange(_names);
         }
