@@ -236,9 +236,9 @@ public class StartPoint : MonoBehaviour {
                     }
                 }
             } else {
-                // The int overload of Random.Range excludes its maximum, so the last friend in the
-                // list is never picked here.
-                availavleFriend = CharacterSelectionInGame.friends[UnityEngine.Random.Range(0, CharacterSelectionInGame.friends.Count - 1)];
+                // The int overload of Random.Range excludes its maximum, so the count itself lets
+                // any friend in the list be picked here.
+                availavleFriend = CharacterSelectionInGame.friends[UnityEngine.Random.Range(0, CharacterSelectionInGame.friends.Count)];
             }
         } else {
             availavleFriend = "Null";
