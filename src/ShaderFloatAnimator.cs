@@ -26,4 +26,10 @@ public class ShaderFloatAnimator : MonoBehaviour
         // immediately.
         _material.SetFloat(_shaderVariableId, _value);
     }
+
+    // The renderer's own copy of the material is not freed with the object, so it is destroyed here.
+    void OnDestroy ()
+    {
+        Destroy(_material);
+    }
 }
