@@ -58,9 +58,8 @@ public class StartPoint : MonoBehaviour {
     }
 
     public void SetFriendsName(string[] _names) {
-        // Names are only replaced when the list already holds entries, so an empty list stays
-        // empty.
-        if (friendsname.Count > 0) {
+        // Names are only replaced when some are given, so an empty array keeps the stored ones.
+        if (_names.Length > 0) {
             friendsname.Clear();
             friendsname.AddRange(_names);
         }
@@ -237,9 +236,9 @@ public class StartPoint : MonoBehaviour {
                     }
                 }
             } else {
-                // The int overload of Random.Range excludes its maximum, so the last friend in the
-                // list is never picked here.
-                availavleFriend = CharacterSelectionInGame.friends[UnityEngine.Random.Range(0, CharacterSelectionInGame.friends.Count - 1)];
+                // The int overload of Random.Range excludes its maximum, so the count itself lets
+                // any friend in the list be picked here.
+                availavleFriend = CharacterSelectionInGame.friends[UnityEngine.Random.Range(0, CharacterSelectionInGame.friends.Count)];
             }
         } else {
             availavleFriend = "Null";
@@ -293,14 +292,14 @@ public class StartPoint : MonoBehaviour {
     /// one friend.
     /// </summary>
     public void ResetCarList(bool atStart) {
-        for(int i=0; i<friendsCarList.Count - 1; i++) {
+        for(int i=friendsCarList.Count - 1; i>=0; i--) {
             if (friendsCarList[i] == null) {
-                // Removing while counting upward shifts the next entry into index i, which the
-                // loop then skips; the bound also leaves the last entry unchecked.
-                friendsCarList.Remove(friendsCarList[i]);
+                // Counting down, a removal shifts only entries already checked; RemoveAt drops entry
+                // i itself, where Remove would drop the first equal name or destroyed car.
+                friendsCarList.RemoveAt(i);
                 string temp = friendsNameList[i];
                 currentActiveFriends.Remove(temp);
-                friendsNameList.Remove(friendsNameList[i]);
+                friendsNameList.RemoveAt(i);
             }
         }
 

@@ -58,6 +58,14 @@ public class CarTests
         Assert.Equal(2, Cars("Friend").Count(f => f.activeSelf));
         Assert.Equal(4, Cars("Friend").Length);
 
+        var pool = StartPoint.instance.friendsCarList;
+        for (int i = 0; i < 6; i++) StartPoint.instance.SpawnFriendsCar(true);
+        foreach (int i in new[] { 1, 2, 6 }) Object.Destroy(pool[i]);
+        EngineHost.Step();
+        StartPoint.instance.ResetCarList(true);
+        Assert.All(pool, c => Assert.True(c));
+        Assert.Equal(pool.Select(c => c.GetComponentInChildren<CharacterSpawner>(true).name), StartPoint.instance.friendsNameList);
+
         StartPoint.instance.CleanAllCars();
         Game.Run(0.1f);
         Assert.Empty(Cars(""));
@@ -178,7 +186,7 @@ public class CarTests
         Assert.All(friendBody.GetComponentsInChildren<Rigidbody2D>(), r => Assert.False(r.simulated));
         Game.Run(3);
         Assert.False(friend);
-        Assert.True(game.friendsCarSpawned < spawned);
+        Assert.Equal(spawned - 1, game.friendsCarSpawned);
         NoErrors();
     }
 
