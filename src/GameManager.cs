@@ -1663,16 +1663,7 @@ public class GameManager : MonoBehaviour
                 object p = carResetPrice[priceID];
                 carResetvalue.SetArg(p, 0);
 
-                if (Coins >= carResetPrice[priceID])
-                {
-                    coinReviveButton.GetComponent<Button>().interactable = true;
-                    coinReviveButton.GetComponent<Image>().color = buttonOn;
-                }
-                else
-                {
-                    coinReviveButton.GetComponent<Button>().interactable = false;
-                    coinReviveButton.GetComponent<Image>().color = buttonOff;
-                }
+                CheckCoinsforRevive();
                 // Records whether the video revive was offered, for the race-end analytics.
                 videoShown = "WatchVideoOff";
                 watchingAddButton.GetComponent<Button>().interactable = false;
@@ -1875,16 +1866,7 @@ public class GameManager : MonoBehaviour
                 fuelUpgradeUI[0].GetComponentInParent<Animator>().enabled = true;
             }
 
-            if (Coins >= carResetPrice[priceID])
-            {
-                coinReviveButton.GetComponent<Button>().interactable = true;
-                coinReviveButton.GetComponent<Image>().color = buttonOn;
-            }
-            else
-            {
-                coinReviveButton.GetComponent<Button>().interactable = false;
-                coinReviveButton.GetComponent<Image>().color = buttonOff;
-            }
+            CheckCoinsforRevive();
             videoShown = "WatchVideoOff";
             if (NAD.instance.IsVideoAvailable())
             {
