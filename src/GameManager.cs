@@ -2517,16 +2517,23 @@ public class GameManager : MonoBehaviour
         Invoke("ShowWinUI", 3f);
     }
 
+    /// <summary>
+    /// LevelComplete has already advanced LevelNumber, and after a theme's last level also
+    /// SelectedTheme (LevelNumber back to 0), so the star key steps both back to the level just
+    /// played.
+    /// </summary>
+    public static string PlayedLevelStarKey()
+    {
+        return (PlayerPrefs.GetInt("SelectedTheme") + (PlayerPrefs.GetInt("LevelNumber") == 0 ? 3 : 0)) % 4 + "_" + (PlayerPrefs.GetInt("LevelNumber") + 5) % 6 + "_StarCount";
+    }
+
     void ShowWinUI()
     {
         int currentScene = PlayerPrefs.GetInt("SelectedLevel");
         // Stars are three minus one per crash or empty tank, never below one; for example two
         // penalties give 1 star and zero give 3.
         int c = Mathf.Max(1, 3 - negativeStar);
-        // LevelComplete has already advanced LevelNumber, and after a theme's last level also
-        // SelectedTheme (LevelNumber back to 0), so the star key steps both back to the level
-        // just played.
-        PlayerPrefs.SetInt((PlayerPrefs.GetInt("SelectedTheme") + (PlayerPrefs.GetInt("LevelNumber") == 0 ? 3 : 0)) % 4 + "_" + (PlayerPrefs.GetInt("LevelNumber") + 5) % 6 + "_StarCount", c);
+        PlayerPrefs.SetInt(PlayedLevelStarKey(), c);
         TDLog_uploadEventsTD();
         // 6, 12 and 18 are where LevelComplete moves into a new theme and 0 is after the last
         // theme wraps, so only the home button is shown there.

@@ -26,7 +26,7 @@ public class WinGame : MonoBehaviour
         totalTXT.text = string.Format("{0}", manager.coinsCollection);
 
         // The same key ShowWinUI has just written for the level played.
-        int starCount = PlayerPrefs.GetInt((PlayerPrefs.GetInt("SelectedTheme") + (PlayerPrefs.GetInt("LevelNumber") == 0 ? 3 : 0)) % 4 + "_" + (PlayerPrefs.GetInt("LevelNumber") + 5) % 6 + "_StarCount");
+        int starCount = PlayerPrefs.GetInt(GameManager.PlayedLevelStarKey());
         for (int i = 0; i < stars.Length; i++)
         {
             stars[i].SetActive(i < starCount);
