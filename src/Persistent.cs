@@ -78,10 +78,10 @@ public class Persistent : MonoBehaviour {
 		loading.alpha = 1.0f;
 		justLoadedGame = false;
 
-		// Activation is released only when the preloaded level is the selected one; otherwise the
-		// held operation stays paused and LoadFresh below starts a separate load.
+		// A held preload is released even when another level is selected, as it would stall every
+		// later load; LoadFresh below loads the selected level when it is not the preloaded one.
 		bool preloaded = AsyncTheme == PlayerPrefs.GetInt("SelectedLevel");
-		if (preloaded) {
+		if (AsyncTheme != -1) {
 			asyncWait.allowSceneActivation = true;
 		}
 		// Resetting the theme and all preload flags lets every level be preloaded again after this

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Holds a car's upgrade tables and applies a level of each to its CarController: engineUpgrade
-/// is the motor power and speedUpgrade the top speed per level; fuelUpgrade is read by
-/// GameManager. The player's car takes the levels saved for the selected car, other cars take
-/// random ones.
+/// is the motor power, speedUpgrade the top speed and fuelUpgrade GameManager's FuelTime per
+/// level. The player's car takes the levels saved for the selected car, other cars take random
+/// ones.
 /// </summary>
 public class UpgradeLoader : MonoBehaviour
 {
@@ -29,6 +29,7 @@ public class UpgradeLoader : MonoBehaviour
             int car = PlayerPrefs.GetInt("SelectedCar");
             LiveCarEngineUpgrade(PlayerPrefs.GetInt("Engine" + car));
             LiveCarSpeedUpgrade(PlayerPrefs.GetInt("Speed" + car));
+            GameManager.instance.FuelTime = fuelUpgrade[Mathf.Min(PlayerPrefs.GetInt("Fuel" + car), fuelUpgrade.Length - 1)];
         }
     }
 

@@ -155,6 +155,10 @@ public class RaceTests
         Assert.True(game.fuelUpgradeUI[1].activeSelf);
         game.UpgradeFuelTime();
         Assert.Equal((1, 100), (PlayerPrefs.GetInt("Fuel0"), PlayerPrefs.GetInt("Coins")));
+        SceneManager.LoadScene("Level1");
+        Game.Run(0.1f);
+        game = GameManager.instance;
+        Assert.Equal(0.3f, game.FuelTime);
         PlayerPrefs.SetInt("Fuel0", 3);
         game.AddCoin(400);
         game.UpgradeFuelTime();

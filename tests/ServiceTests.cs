@@ -104,7 +104,7 @@ public class ServiceTests
         loader.LoadASync();
         loader.Load();
         Game.Run(0.1f);
-        Assert.Equal(("Level2", 4), (Scene, levelBuilds));
+        Assert.Equal(("Level2", 5), (Scene, levelBuilds));
         Assert.Empty(Debug.errors);
     }
 

@@ -401,7 +401,7 @@ namespace UnityEngine
             foreach (var op in loads.ToList())
             {
                 if (op.async && op.progress < 0.9f) { op.progress = Math.Min(0.9f, op.progress + 0.3f); continue; }
-                if (!op.allowSceneActivation) continue;
+                if (!op.allowSceneActivation) break; // a held load stalls the loads queued after it
                 loads.Remove(op);
                 Load(op.scene);
                 op.progress = 1f;
