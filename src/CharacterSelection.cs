@@ -130,6 +130,7 @@ public class CharacterSelection : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("Character" + playerID, 0);
 			PlayerPrefs.SetInt("CharacterID", 0);
+			playerID = 0;
 		}
 		// Characters 0–2 use the "SelectedCar" / "UnlockPlayerCar" keys, and higher IDs use the
 		// separate cockroach key set. Each set holds its own vehicle index.

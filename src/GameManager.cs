@@ -498,27 +498,6 @@ public class GameManager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("SelectedTheme") == 0)
             {
-                TDLog_Run("Playing_Neighbourhood Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
-            }
-            else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
-            {
-                TDLog_Run("Playing_City Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
-            }
-            else if (PlayerPrefs.GetInt("SelectedTheme") == 2)
-            {
-                TDLog_Run("Playing_Jungle Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
-            }
-            else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
-            {
-                TDLog_Run("Playing_Mountain Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
-            }
-            PlayerPrefs.SetInt("First_Race", 1);
-            Debug.Log("FIRST RACE CALLED");
-        }
-        else
-        {
-            if (PlayerPrefs.GetInt("SelectedTheme") == 0)
-            {
                 TDLog_FirstRace("Playing_Neighbourhood Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
             }
             else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
@@ -532,6 +511,27 @@ public class GameManager : MonoBehaviour
             else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
             {
                 TDLog_FirstRace("Playing_Mountain Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
+            }
+            PlayerPrefs.SetInt("First_Race", 1);
+            Debug.Log("FIRST RACE CALLED");
+        }
+        else
+        {
+            if (PlayerPrefs.GetInt("SelectedTheme") == 0)
+            {
+                TDLog_Run("Playing_Neighbourhood Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
+            }
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 1)
+            {
+                TDLog_Run("Playing_City Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
+            }
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 2)
+            {
+                TDLog_Run("Playing_Jungle Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
+            }
+            else if (PlayerPrefs.GetInt("SelectedTheme") == 3)
+            {
+                TDLog_Run("Playing_Mountain Tap_LevelNumber " + PlayerPrefs.GetInt("LevelNumber"));
             }
         }
         TDLog_uploadEventsTD();
@@ -1819,7 +1819,7 @@ public class GameManager : MonoBehaviour
         }
         if (allLevelComplete)
         {
-            GPAndroid.UnlockAchievement("YOUR_ACHIEVEMENT_ID_5");
+            GPAndroid.UnlockAchievement("YOUR_ACHIEVEMENT_ID_12");
         }
     }
     void SoundLess()
@@ -2164,7 +2164,7 @@ public class GameManager : MonoBehaviour
         param.Add("FuelsCollected", PlayerPrefs.GetInt("FuelRevive").ToString());
         param.Add("DeathObstacle", deathReason);
         param.Add("FuelsLeft", TotalFuel.ToString());
-        // The race counter is raised before it is read, so the first race reports 1.
+        // The race counter is raised before it is read, so its first event reports 1.
         PlayerPrefs.SetInt("RaceNumber", (PlayerPrefs.GetInt("RaceNumber") + 1));
         param.Add("RaceNumber", PlayerPrefs.GetInt("RaceNumber", 1).ToString());
         param.Add("CurrentTheme", currTheme);
