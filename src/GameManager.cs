@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour
     public GameObject carUpgradeGRP;
 
     AudioClip playNext;
-    int number;
+    int voiceCycleIndex;
 
     public GameObject coinAwardedBox;
     public TextMeshProUGUI awardedText;
@@ -168,7 +168,7 @@ public class GameManager : MonoBehaviour
 
     int retryCount;
     public float DistanceTemp;
-    bool quit;
+    bool isPaused;
 
     public int winnerAwardedCoins = 30000;
 
@@ -184,7 +184,7 @@ public class GameManager : MonoBehaviour
         // Each upgrade taken moves the next video offer 4 milestones further on.
         upgradePoint += 4;
         NSDKLoaded = false;
-        engineUpgradeID = ++engineUpgradeID;
+        ++engineUpgradeID;
         carUpgradeLoader.LiveCarEngineUpgrade(engineUpgradeID);
     }
     public void CarSpeedUpgrade()
@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour
         GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
         upgradePoint += 4;
         NSDKLoaded = false;
-        speedUpgradeID = ++speedUpgradeID;
+        ++speedUpgradeID;
         carUpgradeLoader.LiveCarSpeedUpgrade(speedUpgradeID);
     }
     public void CarComboUpgrade()
@@ -235,16 +235,16 @@ public class GameManager : MonoBehaviour
     //=============
     void GetCurrentTheme()
     {
-        int currTheme = PlayerPrefs.GetInt("SelectedTheme");
-        if (currTheme == 0)
+        int themeID = PlayerPrefs.GetInt("SelectedTheme");
+        if (themeID == 0)
         {
             this.currTheme = "NEIGHBOURHOOD THEME";
         }
-        else if (currTheme == 1)
+        else if (themeID == 1)
         {
             this.currTheme = "CITY THEME";
         }
-        else if (currTheme == 2)
+        else if (themeID == 2)
         {
             this.currTheme = "JUNGLE THEME";
         }
@@ -416,8 +416,7 @@ public class GameManager : MonoBehaviour
     IEnumerator Start()
     {
         // The shown level ID is one-based; LevelNumber is stored zero-based.
-        object levelNum = PlayerPrefs.GetInt("LevelNumber") + 1;
-        levelIDtext.SetArg(levelNum, 0);
+        levelIDtext.SetArg(PlayerPrefs.GetInt("LevelNumber") + 1, 0);
         fuelFinished = false;
         fuelFinishing = false;
         Coins = PlayerPrefs.GetInt("Coins");
@@ -493,8 +492,7 @@ public class GameManager : MonoBehaviour
 
     void StartLog()
     {
-        int firstrace = PlayerPrefs.GetInt("First_Race");
-        if (firstrace == 0)
+        if (PlayerPrefs.GetInt("First_Race") == 0)
         {
             if (PlayerPrefs.GetInt("SelectedTheme") == 0)
             {
@@ -738,7 +736,7 @@ public class GameManager : MonoBehaviour
 
     public void Paused()
     {
-        quit = true;
+        isPaused = true;
     }
 
     public void ShowStore()
@@ -775,15 +773,15 @@ public class GameManager : MonoBehaviour
                 {
                     shop.SetActive(false);
                 }
-                else if (!quit)
+                else if (!isPaused)
                 {
-                    quit = true;
+                    isPaused = true;
                     GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Paused();
                 }
                 else
                 {
                     GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Resume();
-                    quit = false;
+                    isPaused = false;
                 }
             }
             else if (gameForceAd.activeSelf && !levelCompleted)
@@ -822,13 +820,13 @@ public class GameManager : MonoBehaviour
             // instead.
             if (!isDead && !fuelFinished && !NAD.instance.isBackFromInterstitial && gameStarted && !LevelCompleteScript.instance.CompleteLevel)
             {
-                quit = true;
+                isPaused = true;
                 GameObject.FindGameObjectWithTag("UIcanvas").GetComponent<UIController>().Paused();
                 TDLog_uploadEventsTD();
             }
             else
             {
-                quit = false;
+                isPaused = false;
                 NAD.instance.isBackFromInterstitial = false;
             }
         }
@@ -845,11 +843,11 @@ public class GameManager : MonoBehaviour
         return result;
     }
 
-    public bool isLowFPS(int bb)//For any FPScheck
+    public bool isLowFPS(int fpsThreshold)//For any FPScheck
     {
         bool result = false;
 
-        if (deviceFPS < bb)
+        if (deviceFPS < fpsThreshold)
         {
             result = true;
         }
@@ -1214,11 +1212,11 @@ public class GameManager : MonoBehaviour
         }
         reviveBy = "Video";
         reviveNumber = PlayerPrefs.GetInt("reviveNumber");
-        reviveNumber = ++reviveNumber;
+        ++reviveNumber;
         PlayerPrefs.SetInt("reviveNumber", reviveNumber);
-        int r = PlayerPrefs.GetInt("TotalReviveCount", 0);
-        r = r + 1;
-        PlayerPrefs.SetInt("TotalReviveCount", r);
+        int totalReviveCount = PlayerPrefs.GetInt("TotalReviveCount", 0);
+        totalReviveCount = totalReviveCount + 1;
+        PlayerPrefs.SetInt("TotalReviveCount", totalReviveCount);
         // AudioListener volume is only restored when the main volume setting is exactly 1;
         // SoundLess lowered it to 0.25 on death.
         if (PlayerPrefs.GetFloat("MainVol") == 1)
@@ -1236,7 +1234,7 @@ public class GameManager : MonoBehaviour
         UA_PlayerRevive("OnCoin");
         showTrafficLight = false;
         reviveNumber = PlayerPrefs.GetInt("reviveNumber");
-        reviveNumber = ++reviveNumber;
+        ++reviveNumber;
         PlayerPrefs.SetInt("reviveNumber", reviveNumber);
 
         // The coin price is checked again here, since the button can be enabled before spending.
@@ -1249,9 +1247,9 @@ public class GameManager : MonoBehaviour
                 Coins = Coins - carResetPrice[priceID];
                 SaveCoinsToDisk();
                 samosaSpend = samosaSpend + carResetPrice[priceID];
-                int s = PlayerPrefs.GetInt("TotalCoinSpent", 0);
-                s = s + carResetPrice[priceID];
-                PlayerPrefs.SetInt("TotalCoinSpent", s);
+                int totalCoinSpent = PlayerPrefs.GetInt("TotalCoinSpent", 0);
+                totalCoinSpent = totalCoinSpent + carResetPrice[priceID];
+                PlayerPrefs.SetInt("TotalCoinSpent", totalCoinSpent);
                 ++priceID;
                 DeathRevive();
             }
@@ -1263,9 +1261,9 @@ public class GameManager : MonoBehaviour
                 Coins = Coins - carResetPrice[priceID];
                 SaveCoinsToDisk();
                 samosaSpend = samosaSpend + carResetPrice[priceID];
-                int s = PlayerPrefs.GetInt("TotalCoinSpent", 0);
-                s = s + carResetPrice[priceID];
-                PlayerPrefs.SetInt("TotalCoinSpent", s);
+                int totalCoinSpent = PlayerPrefs.GetInt("TotalCoinSpent", 0);
+                totalCoinSpent = totalCoinSpent + carResetPrice[priceID];
+                PlayerPrefs.SetInt("TotalCoinSpent", totalCoinSpent);
                 ++priceID;
                 ++fuelPriceID;
                 FuelRevive();
@@ -1276,9 +1274,9 @@ public class GameManager : MonoBehaviour
         reviveBy = "Coin";
         if (PlayerPrefs.GetFloat("MainVol") == 1)
         { AudioListener.volume = 1; }
-        int r = PlayerPrefs.GetInt("TotalReviveCount", 0);
-        r = r + 1;
-        PlayerPrefs.SetInt("TotalReviveCount", r);
+        int totalReviveCount = PlayerPrefs.GetInt("TotalReviveCount", 0);
+        totalReviveCount = totalReviveCount + 1;
+        PlayerPrefs.SetInt("TotalReviveCount", totalReviveCount);
         TDLog_uploadEventsTD();
     }
 
@@ -1359,38 +1357,38 @@ public class GameManager : MonoBehaviour
     {
         if(selectedCharacterIndex == 0)
         {
-            // number counts up to the voice array length and then back to 0. AddCoin only plays a
-            // voice when number is 0, so voices play once per cycle.
-            if (number < motuvoice.Length)
+            // voiceCycleIndex counts up to the voice array length and then back to 0. AddCoin only plays a
+            // voice when voiceCycleIndex is 0, so voices play once per cycle.
+            if (voiceCycleIndex < motuvoice.Length)
             {
-                number = ++number;
+                ++voiceCycleIndex;
             }
             else
             {
-                number = 0;
+                voiceCycleIndex = 0;
             }
         }
         else if (selectedCharacterIndex == 1)
         {
-            if (number < oliviaVoice.Length)
+            if (voiceCycleIndex < oliviaVoice.Length)
             {
-                number = ++number;
+                ++voiceCycleIndex;
             }
             else
             {
-                number = 0;
+                voiceCycleIndex = 0;
             }
         }
 
         else if (selectedCharacterIndex == 2)
         {
-            if (number < jackVoice.Length)
+            if (voiceCycleIndex < jackVoice.Length)
             {
-                number = ++number;
+                ++voiceCycleIndex;
             }
             else
             {
-                number = 0;
+                voiceCycleIndex = 0;
             }
         }
     }
@@ -1421,7 +1419,7 @@ public class GameManager : MonoBehaviour
                 // needs at least two entries.
                 motuSound.clip = motuvoice[1];
             }
-            if (motuSound && !motuSound.isPlaying && number == 0)
+            if (motuSound && !motuSound.isPlaying && voiceCycleIndex == 0)
             {
                 motuSound.Play();
             }
@@ -1442,7 +1440,7 @@ public class GameManager : MonoBehaviour
                  // Length-1; the array needs at least two clips.
                  motuSound.clip = oliviaVoice[UnityEngine.Random.Range(1, oliviaVoice.Length)];
              }
-             if (motuSound && !motuSound.isPlaying && number == 0)
+             if (motuSound && !motuSound.isPlaying && voiceCycleIndex == 0)
              {
                  motuSound.Play();
              }
@@ -1461,7 +1459,7 @@ public class GameManager : MonoBehaviour
              {
                  motuSound.clip = jackVoice[UnityEngine.Random.Range(1,jackVoice.Length)];
              }
-             if (motuSound && !motuSound.isPlaying && number == 0)
+             if (motuSound && !motuSound.isPlaying && voiceCycleIndex == 0)
              {
                  motuSound.Play();
              }
@@ -1551,12 +1549,12 @@ public class GameManager : MonoBehaviour
                 // Away from a milestone, the label shows the distance left to the next 200 mark,
                 // or to milesBest when milesBest is further. For example, at 350 with miles 400
                 // and milesBest 2000 it shows 1650 m.
-                float d = miles - value;
+                float distanceLeft = miles - value;
                 if (milesBest > value)
                 {
-                    d = milesBest - value;
+                    distanceLeft = milesBest - value;
                 }
-                targetV = Convert.ToInt32(d);
+                targetV = Convert.ToInt32(distanceLeft);
                 LastRecord.text = string.Format("{0} {1}", targetV, "m");
             }
         }
@@ -1647,8 +1645,6 @@ public class GameManager : MonoBehaviour
             UA_PlayerOut();
 
 
-            int levelNumber = PlayerPrefs.GetInt("CurrentLevel");
-
             // A crash before distance 500 skips the revive offer and goes straight to the
             // game-over panel.
             if (DistanceTemp >= 500)
@@ -1660,8 +1656,7 @@ public class GameManager : MonoBehaviour
                 // carResetPrice is indexed by priceID, which grows by one with each paid or video
                 // revive in the run. It must have enough entries for every revive the player can
                 // take.
-                object p = carResetPrice[priceID];
-                carResetvalue.SetArg(p, 0);
+                carResetvalue.SetArg(carResetPrice[priceID], 0);
 
                 CheckCoinsforRevive();
                 // Records whether the video revive was offered, for the race-end analytics.
@@ -1733,8 +1728,7 @@ public class GameManager : MonoBehaviour
     public void StopDeathCoroutine()
     {
         // Stops the coroutine that StartDead started.
-        System.Collections.IEnumerator asd = deadCar;
-        StopCoroutine(asd);
+        StopCoroutine(deadCar);
     }
 
     void PushGPGData()
@@ -1807,7 +1801,6 @@ public class GameManager : MonoBehaviour
             GPAndroid.UnlockAchievement("YOUR_ACHIEVEMENT_ID_11");
         }
         bool allLevelComplete = true;
-        int totalLevelNo = 6;
         for (int i = 0; i < totalLevelNo; i++)
         {
             // Every one of the six Car keys must equal exactly 5.
@@ -1855,8 +1848,7 @@ public class GameManager : MonoBehaviour
             deathReason = "OutofFuel";
             gamePlay.SetActive(false);
             youLostMenu.SetActive(true);
-            object p = carResetPrice[priceID];
-            carResetvalue.SetArg(p, 0);
+            carResetvalue.SetArg(carResetPrice[priceID], 0);
             // The fuel-upgrade hint is shown only before its tutorial flag is set, with at least
             // 400 coins, and from the second fuel-out of the run on.
             if (PlayerPrefs.GetInt("FuelUpgradeTutorial") == 0 && Coins >= 400 && fuelPriceID >= 1)
@@ -1922,7 +1914,7 @@ public class GameManager : MonoBehaviour
         fuelReviveDone = true;
         // FuelRevive counts fuel refills for analytics; it is reset to 0 in Awake.
         int fuelRevive = PlayerPrefs.GetInt("FuelRevive");
-        fuelRevive = ++fuelRevive;
+        ++fuelRevive;
         PlayerPrefs.SetInt("FuelRevive", fuelRevive);
         TurnOffLowFuelWarning();
 
@@ -2019,7 +2011,7 @@ public class GameManager : MonoBehaviour
 
         float currentValue = Mathf.Floor(DistanceTemp);
         currentDistanceTXTPRO.text = string.Format("{0}", currentValue);
-        if (PlayerPrefs.GetFloat("BestScore") < (currentValue))
+        if (PlayerPrefs.GetFloat("BestScore") < currentValue)
         {
             PlayerPrefs.SetFloat("BestScore", currentValue);
             bestDistanceTXTPRO.text = string.Format("{0}", PlayerPrefs.GetFloat("BestScore"));
@@ -2410,7 +2402,7 @@ public class GameManager : MonoBehaviour
             if (PlayerPrefs.GetInt("LevelNumber") < 5)
             {
                 int lvlnum = PlayerPrefs.GetInt("LevelNumber", 0);
-                lvlnum = ++lvlnum;
+                ++lvlnum;
                 PlayerPrefs.SetInt("LevelNumber", lvlnum);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlnum + PlayerPrefs.GetInt("SelectedTheme"), 1);
 
@@ -2423,7 +2415,7 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("LevelNumber", 0);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
                 PlayerPrefs.SetInt("Town", 1);
@@ -2437,11 +2429,11 @@ public class GameManager : MonoBehaviour
             if (PlayerPrefs.GetInt("LevelNumber") < 5)
             {
                 int lvlnum = PlayerPrefs.GetInt("LevelNumber", 0);
-                lvlnum = ++lvlnum;
+                ++lvlnum;
                 PlayerPrefs.SetInt("LevelNumber", lvlnum);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
             }
@@ -2451,7 +2443,7 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("LevelNumber", 0);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
                 PlayerPrefs.SetInt("Hill", 1);
@@ -2466,11 +2458,11 @@ public class GameManager : MonoBehaviour
             if (PlayerPrefs.GetInt("LevelNumber") < 5)
             {
                 int lvlnum = PlayerPrefs.GetInt("LevelNumber", 0);
-                lvlnum = ++lvlnum;
+                ++lvlnum;
                 PlayerPrefs.SetInt("LevelNumber", lvlnum);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
             }
@@ -2480,7 +2472,7 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("LevelNumber", 0);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
 
@@ -2495,11 +2487,11 @@ public class GameManager : MonoBehaviour
             if (PlayerPrefs.GetInt("LevelNumber") < 5)
             {
                 int lvlnum = PlayerPrefs.GetInt("LevelNumber", 0);
-                lvlnum = ++lvlnum;
+                ++lvlnum;
                 PlayerPrefs.SetInt("LevelNumber", lvlnum);
 
                 int lvlSelected = PlayerPrefs.GetInt("SelectedLevel");
-                lvlSelected = ++lvlSelected;
+                ++lvlSelected;
                 PlayerPrefs.SetInt("SelectedLevel", lvlSelected);
                 PlayerPrefs.SetInt("SelectedLevel" + lvlSelected + PlayerPrefs.GetInt("SelectedTheme"), 1);
             }
@@ -2532,8 +2524,8 @@ public class GameManager : MonoBehaviour
         int currentScene = PlayerPrefs.GetInt("SelectedLevel");
         // Stars are three minus one per crash or empty tank, never below one; for example two
         // penalties give 1 star and zero give 3.
-        int c = Mathf.Max(1, 3 - negativeStar);
-        PlayerPrefs.SetInt(PlayedLevelStarKey(), c);
+        int starCount = Mathf.Max(1, 3 - negativeStar);
+        PlayerPrefs.SetInt(PlayedLevelStarKey(), starCount);
         TDLog_uploadEventsTD();
         // 6, 12 and 18 are where LevelComplete moves into a new theme and 0 is after the last
         // theme wraps, so only the home button is shown there.
@@ -2553,9 +2545,9 @@ public class GameManager : MonoBehaviour
 
         youWinMenu.transform.Find("WinMenuGRP").GetComponent<WinGame>().SetWinWindow();
         winStarAnim.Play("0");
-        if (c > 0)
+        if (starCount > 0)
         {
-            winStarAnim.SetTrigger(c.ToString());
+            winStarAnim.SetTrigger(starCount.ToString());
         }
 
         // Odd build indices get a video ad and even ones an interstitial.
