@@ -188,7 +188,7 @@ public class CharacterSelection : MonoBehaviour
 	/// </summary>
 	public void TDLog_Homescreen(string action)
 	{
-		int num = PlayerPrefs.GetInt("First_Homescreen");
+		int firstHomescreen = PlayerPrefs.GetInt("First_Homescreen");
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("Date", SydaTec.NAZARASDK.Util.getCurrentDate());
 		dictionary.Add("app_version", SydaTec.NAZARASDK.Util.getAppVersion());
@@ -203,7 +203,7 @@ public class CharacterSelection : MonoBehaviour
 		{
 			dictionary.Add("User_type", "Online");
 		}
-		if (num == 0)
+		if (firstHomescreen == 0)
 		{
 			TDLog_LogEvent("First_Homescreen", dictionary);
 		}
@@ -255,40 +255,40 @@ public class CharacterSelection : MonoBehaviour
 		olivia = false;
 		jack = false;
 		johnTheDon = false;
-		motuShape.SetActive(value: false);
-		motuColorSet.SetActive(value: false);
-		patluShape.SetActive(value: false);
-		patluColorSet.SetActive(value: false);
-		chingamShape.SetActive(value: false);
-		chingamColorSet.SetActive(value: false);
-		johnTheDonShape.SetActive(value: false);
-		johnTheDonColorSet.SetActive(value: false);
+		motuShape.SetActive(false);
+		motuColorSet.SetActive(false);
+		patluShape.SetActive(false);
+		patluColorSet.SetActive(false);
+		chingamShape.SetActive(false);
+		chingamColorSet.SetActive(false);
+		johnTheDonShape.SetActive(false);
+		johnTheDonColorSet.SetActive(false);
 		if (dressID == 0 && dressColorID == 0)
 		{
 			oggy = true;
-			motuShape.SetActive(value: true);
-			motuColorSet.SetActive(value: true);
+			motuShape.SetActive(true);
+			motuColorSet.SetActive(true);
 			characterName.text = "OGGY";
 		}
 		if (dressID == 1 && dressColorID == 1)
 		{
 			olivia = true;
-			patluShape.SetActive(value: true);
-			patluColorSet.SetActive(value: true);
+			patluShape.SetActive(true);
+			patluColorSet.SetActive(true);
 			characterName.text = "OLIVIA";
 		}
 		if (dressID == 2 && dressColorID == 2)
 		{
 			johnTheDon = true;
-			johnTheDonShape.SetActive(value: true);
-			johnTheDonColorSet.SetActive(value: true);
+			johnTheDonShape.SetActive(true);
+			johnTheDonColorSet.SetActive(true);
 			characterName.text = "JACK";
 		}
 		if (dressID == 3 && dressColorID == 3)
 		{
 			jack = true;
-			chingamShape.SetActive(value: true);
-			chingamColorSet.SetActive(value: true);
+			chingamShape.SetActive(true);
+			chingamColorSet.SetActive(true);
 			characterName.text = "COCROACHES";
 		}
 	}
@@ -361,11 +361,11 @@ public class CharacterSelection : MonoBehaviour
 	private IEnumerator CloseCreditCanvas()
 	{
 		creditCanvas.GetComponent<Animator>().SetBool("COME", false);
-		themeSelect.SetActive(value: true);
+		themeSelect.SetActive(true);
 		// The theme screen returns at once, but the credit canvas is deactivated only after 0.5 s
 		// so its closing animation can play.
 		yield return new WaitForSeconds(0.5f);
-		creditCanvas.SetActive(value: false);
+		creditCanvas.SetActive(false);
 	}
 
 	public void CloseCredit()
@@ -376,7 +376,7 @@ public class CharacterSelection : MonoBehaviour
 
 	public void OpenCredit()
 	{
-		creditCanvas.SetActive(value: true);
+		creditCanvas.SetActive(true);
 		creditCanvas.GetComponent<Animator>().SetBool("COME", true);
 		// The theme screen stays active for 0.75 s behind the incoming credit panel.
 		Invoke("HideTheme", 0.75f);
@@ -384,7 +384,7 @@ public class CharacterSelection : MonoBehaviour
 
 	private void HideTheme()
 	{
-		themeSelect.SetActive(value: false);
+		themeSelect.SetActive(false);
 	}
 
 	/// <summary>
@@ -409,8 +409,8 @@ public class CharacterSelection : MonoBehaviour
 						quit = true;
 						themeSelectionOn = false;
 						NAD.instance.ShowExitAd();
-						ExitWin.SetActive(value: true);
-						themeSelect.SetActive(value: false);
+						ExitWin.SetActive(true);
+						themeSelect.SetActive(false);
 						if (activateHindiAudio)
 						{
 							bobDialougeOnExit.Play();
@@ -485,13 +485,13 @@ public class CharacterSelection : MonoBehaviour
 	public void ShopOn()
 	{
 		shopOn = true;
-		shop.SetActive(value: true);
+		shop.SetActive(true);
 	}
 
 	public void ShopOff()
 	{
 		shopOn = false;
-		shop.SetActive(value: false);
+		shop.SetActive(false);
 	}
 
 	/// <summary>
@@ -500,14 +500,14 @@ public class CharacterSelection : MonoBehaviour
 	/// </summary>
 	public void LoadThemeAsync()
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("LoadingCanvas");
+		GameObject loadingCanvas = GameObject.FindGameObjectWithTag("LoadingCanvas");
 		if (AsyncTheme == -1)
 		{
-			gameObject.GetComponent<Persistent>().LoadASync();
+			loadingCanvas.GetComponent<Persistent>().LoadASync();
 		}
 		else if (AsyncTheme != PlayerPrefs.GetInt("SelectedLevel"))
 		{
-			gameObject.GetComponent<Persistent>().LoadASync();
+			loadingCanvas.GetComponent<Persistent>().LoadASync();
 		}
 		AsyncTheme = PlayerPrefs.GetInt("SelectedLevel");
 	}
@@ -518,10 +518,10 @@ public class CharacterSelection : MonoBehaviour
 		levelSelectionOn = true;
 		// The stored theme is zero-based and the label is one-based, so 0 shows "THEME 1".
 		themeNameTXT.text = string.Format("{0} {1}", "THEME", PlayerPrefs.GetInt("SelectedTheme") + 1);
-		themeSelect.SetActive(value: false);
-		levelSelect.SetActive(value: true);
-		characterSelec.gameObject.SetActive(value: false);
-		carSelection.gameObject.SetActive(value: false);
+		themeSelect.SetActive(false);
+		levelSelect.SetActive(true);
+		characterSelec.gameObject.SetActive(false);
+		carSelection.gameObject.SetActive(false);
 		carSelectionOn = false;
 		levelSelect.GetComponent<LevelList>().SetCurrentLevelList(PlayerPrefs.GetInt("SelectedTheme"));
 	}
@@ -529,10 +529,10 @@ public class CharacterSelection : MonoBehaviour
 	public void LevelSelected()
 	{
 		levelSelectionOn = false;
-		levelSelect.SetActive(value: false);
-		characterSelec.gameObject.SetActive(value: false);
-		carSelection.gameObject.SetActive(value: true);
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: true);
+		levelSelect.SetActive(false);
+		characterSelec.gameObject.SetActive(false);
+		carSelection.gameObject.SetActive(true);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", true);
 		carSelection.CurrentCarGRPSet();
 		carSelectionOn = true;
 	}
@@ -541,14 +541,14 @@ public class CharacterSelection : MonoBehaviour
 	{
 		coins.text = string.Format("{0}", PlayerPrefs.GetInt("Coins").ToString());
 		charSelection.Play("BaseLayer.CharacterSelectionCome");
-		levelSelect.SetActive(value: false);
-		themeSelect.SetActive(value: true);
-		characterSelec.gameObject.SetActive(value: false);
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: false);
+		levelSelect.SetActive(false);
+		themeSelect.SetActive(true);
+		characterSelec.gameObject.SetActive(false);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", false);
 		if (carSelection.gameObject.GetComponent<Animator>().playbackTime < carSelection.gameObject.GetComponent<Animator>().playbackTime * 0.1f)
 		{
 			carSelection.ResetCars();
-			carSelection.gameObject.SetActive(value: false);
+			carSelection.gameObject.SetActive(false);
 			carSelectionOn = false;
 		}
 		themeSelectionOn = true;
@@ -558,13 +558,13 @@ public class CharacterSelection : MonoBehaviour
 
 	public void LevelsOn()
 	{
-		levelSelect.SetActive(value: true);
-		themeSelect.SetActive(value: false);
-		characterSelec.gameObject.SetActive(value: false);
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: false);
-		upgradeSelect.SetActive(value: false);
+		levelSelect.SetActive(true);
+		themeSelect.SetActive(false);
+		characterSelec.gameObject.SetActive(false);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", false);
+		upgradeSelect.SetActive(false);
 		carSelection.ResetCars();
-		carSelection.gameObject.SetActive(value: false);
+		carSelection.gameObject.SetActive(false);
 		themeSelectionOn = false;
 		levelSelectionOn = true;
 		characterSelectionOn = false;
@@ -573,9 +573,9 @@ public class CharacterSelection : MonoBehaviour
 
 	public void CharacterSelected()
 	{
-		characterSelec.gameObject.SetActive(value: false);
-		carSelection.gameObject.SetActive(value: true);
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: true);
+		characterSelec.gameObject.SetActive(false);
+		carSelection.gameObject.SetActive(true);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", true);
 		carSelection.CurrentCarGRPSet();
 		carSelection.SetCarColorMode();
 		characterSelectionOn = false;
@@ -584,11 +584,11 @@ public class CharacterSelection : MonoBehaviour
 
 	public void CharacterOn()
 	{
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: false);
-		characterSelec.gameObject.SetActive(value: true);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", false);
+		characterSelec.gameObject.SetActive(true);
 		characterSelec.CurrentCharacterGRPSet();
 		carSelection.ResetCars();
-		carSelection.gameObject.SetActive(value: false);
+		carSelection.gameObject.SetActive(false);
 		characterSelectionOn = true;
 		carSelectionOn = false;
 		levelSelectionOn = false;
@@ -596,22 +596,22 @@ public class CharacterSelection : MonoBehaviour
 
 	public void CarSelected()
 	{
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: false);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", false);
 		carSelection.SelectCurrent();
 		carSelectionOn = false;
 		UpgradeOn = true;
-		upgradeSelect.GetComponent<Animator>().SetBool("COME", value: true);
+		upgradeSelect.GetComponent<Animator>().SetBool("COME", true);
 	}
 
 	public void CarOn()
 	{
 		charSelection.Play("BaseLayer.CharacterSelectionCome");
-		upgradeSelect.GetComponent<Animator>().SetBool("COME", value: false);
-		upgradeSelect.SetActive(value: false);
-		carSelection.gameObject.SetActive(value: true);
+		upgradeSelect.GetComponent<Animator>().SetBool("COME", false);
+		upgradeSelect.SetActive(false);
+		carSelection.gameObject.SetActive(true);
 		// CharacterSelected runs after this, so SetCarColorMode is applied again at the end.
 		carSelection.CurrentCarGRPSet();
-		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", value: true);
+		carSelection.gameObject.GetComponent<Animator>().SetBool("COME", true);
 		carSelection.SetBikeCustomization();
 		carSelection.SetDynamicBikeCustomization();
 		CharacterSelected();
@@ -626,7 +626,7 @@ public class CharacterSelection : MonoBehaviour
 	/// </summary>
 	public void GameExit()
 	{
-		UnityEngine.Object.Destroy(NSDK.instance.gameObject);
+		Destroy(NSDK.instance.gameObject);
 		if (!Application.isEditor)
 		{
 			System.Diagnostics.Process.GetCurrentProcess().Kill();
@@ -644,8 +644,8 @@ public class CharacterSelection : MonoBehaviour
 	public void QuitCancel()
 	{
 		quit = false;
-		themeSelect.SetActive(value: true);
-		ExitWin.SetActive(value: false);
+		themeSelect.SetActive(true);
+		ExitWin.SetActive(false);
 		themeSelectionOn = true;
 		levelSelectionOn = true;
 	}
@@ -656,7 +656,7 @@ public class CharacterSelection : MonoBehaviour
 	/// </summary>
 	public void CharSelectionCome()
 	{
-		charSelection.SetBool("COME", value: true);
+		charSelection.SetBool("COME", true);
 		for (int i = 0; i < characterSwitch.Length; i++)
 		{
 			characterSwitch[i].enabled = true;
@@ -666,7 +666,7 @@ public class CharacterSelection : MonoBehaviour
 
 	public void CharSelectionGo()
 	{
-		charSelection.SetBool("COME", value: false);
+		charSelection.SetBool("COME", false);
 		for (int i = 0; i < characterSwitch.Length; i++)
 		{
 			characterSwitch[i].interactable = false;
@@ -681,8 +681,7 @@ public class CharacterSelection : MonoBehaviour
 	public void TDinfo()
 	{
 		currentCoins = PlayerPrefs.GetInt("Coins");
-		int level = PlayerPrefs.GetInt("SelectedLevel");
-		ThemeSelected(level);
+		ThemeSelected(PlayerPrefs.GetInt("SelectedLevel"));
 		if (PlayerPrefs.GetInt("CharacterID") <= 2)
 		{
 			carNumber = PlayerPrefs.GetInt("SelectedCar");
@@ -809,8 +808,8 @@ public class CharacterSelection : MonoBehaviour
 	private void CarBodypartUpgradeData()
 	{
 		// These keys are one-based, so "SelectedCar" 0 reads "Wheel1ID" and "CarColor1ID".
-		int num = PlayerPrefs.GetInt("SelectedCar") + 1;
-		wheelID = PlayerPrefs.GetInt("Wheel" + num + "ID");
-		bodyColorID = PlayerPrefs.GetInt("CarColor" + num + "ID");
+		int carKeyNumber = PlayerPrefs.GetInt("SelectedCar") + 1;
+		wheelID = PlayerPrefs.GetInt("Wheel" + carKeyNumber + "ID");
+		bodyColorID = PlayerPrefs.GetInt("CarColor" + carKeyNumber + "ID");
 	}
 }

@@ -20,7 +20,7 @@ public class CharacterSpawner : MonoBehaviour
     CharacterConnection hingeConnection;
     GameObject charac;
     Rigidbody2D rb;
-    GameObject chartAni;
+    GameObject characterPrefab;
 
     public Sprite[] characterFaces;
     public string name;
@@ -50,7 +50,7 @@ public class CharacterSpawner : MonoBehaviour
 
         // Default prefab. It stays in use when no branch below matches, e.g. selection index 3 or
         // a replay index outside 0 to 2.
-        chartAni = oggy;
+        characterPrefab = oggy;
 
         CarController carController = GetComponent<CarController>();
 
@@ -58,17 +58,17 @@ public class CharacterSpawner : MonoBehaviour
         {
             if (selectCharacter.characters[0] == true)
             {
-                chartAni = oggy;
+                characterPrefab = oggy;
                 name = "OGGY";
             }
             else if (selectCharacter.characters[1] == true)
             {
-                chartAni = olivia;
+                characterPrefab = olivia;
                 name = "OLIVIA";
             }
             else if (selectCharacter.characters[2] == true)
             {
-                chartAni = johntheDon;
+                characterPrefab = johntheDon;
                 name = "JACK";
             }
             else if (selectCharacter.characters[3] == true)
@@ -85,15 +85,15 @@ public class CharacterSpawner : MonoBehaviour
 
                 if(playerData.selectedCharacterIndex == 0)
                 {
-                    chartAni = oggy;
+                    characterPrefab = oggy;
                 }
                 else if (playerData.selectedCharacterIndex == 1)
                 {
-                    chartAni = olivia;
+                    characterPrefab = olivia;
                 }
                 else if (playerData.selectedCharacterIndex == 2)
                 {
-                    chartAni = johntheDon;
+                    characterPrefab = johntheDon;
                 }
 
 
@@ -107,13 +107,13 @@ public class CharacterSpawner : MonoBehaviour
                 switch (name)
                 {
                     case "OGGY":
-                        chartAni = oggy;
+                        characterPrefab = oggy;
                         break;
                     case "OLIVIA":
-                        chartAni = olivia;
+                        characterPrefab = olivia;
                         break;
                     case "JACK":
-                        chartAni = johntheDon;
+                        characterPrefab = johntheDon;
                         break;
                 }
 
@@ -121,8 +121,8 @@ public class CharacterSpawner : MonoBehaviour
         }
 
 
-        // chartAni is kept in a field so ResetCharacter can spawn the same prefab again.
-        charac = GameObject.Instantiate(chartAni, hipPosition.position, Quaternion.identity);
+        // characterPrefab is kept in a field so ResetCharacter can spawn the same prefab again.
+        charac = GameObject.Instantiate(characterPrefab, hipPosition.position, Quaternion.identity);
 
         if (carController.controlType == CarController.ControlType.AI ||
             carController.controlType == CarController.ControlType.ENEMY)
@@ -130,11 +130,11 @@ public class CharacterSpawner : MonoBehaviour
             if (replayPlayer.aiType == SN_AIPlayer.AIType.PREVIOUS_PLAY)
             {
                 // Replay riders draw on the ghost sorting layer.
-                int a = SortingLayer.NameToID("GhostVehicle");
+                int ghostLayerId = SortingLayer.NameToID("GhostVehicle");
                 SpriteRenderer[] sprites = charac.GetComponentsInChildren<SpriteRenderer>();
                 foreach (SpriteRenderer s in sprites)
                 {
-                    s.sortingLayerID = a;
+                    s.sortingLayerID = ghostLayerId;
                 }
             }
             else if (replayPlayer.aiType == SN_AIPlayer.AIType.FRIEND_PLAY)
@@ -263,7 +263,7 @@ public class CharacterSpawner : MonoBehaviour
         CarController control = GetComponent<CarController>();
         SN_AIPlayer replayPlayer = GetComponent<SN_AIPlayer>();
 
-        charac = GameObject.Instantiate(chartAni, hipPosition.position, Quaternion.identity);
+        charac = GameObject.Instantiate(characterPrefab, hipPosition.position, Quaternion.identity);
         hingeConnection = charac.GetComponent<CharacterConnection>();
 
         if (hingeConnection.hipConnection != null)
@@ -304,13 +304,13 @@ public class CharacterSpawner : MonoBehaviour
         {
             if (replayPlayer.aiType == SN_AIPlayer.AIType.PREVIOUS_PLAY)
             {
-                int a = SortingLayer.NameToID("GhostVehicle");
+                int ghostLayerId = SortingLayer.NameToID("GhostVehicle");
                 SpriteRenderer[] sprites = charac.GetComponentsInChildren<SpriteRenderer>();
                 foreach (SpriteRenderer s in sprites)
                 {
                     // A ghost rider built here also gets bwMat, not just the ghost sorting layer.
                     s.material = bwMat;
-                    s.sortingLayerID = a;
+                    s.sortingLayerID = ghostLayerId;
                 }
 
             }

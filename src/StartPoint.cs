@@ -297,8 +297,7 @@ public class StartPoint : MonoBehaviour {
                 // Counting down, a removal shifts only entries already checked; RemoveAt drops entry
                 // i itself, where Remove would drop the first equal name or destroyed car.
                 friendsCarList.RemoveAt(i);
-                string temp = friendsNameList[i];
-                currentActiveFriends.Remove(temp);
+                currentActiveFriends.Remove(friendsNameList[i]);
                 friendsNameList.RemoveAt(i);
             }
         }
