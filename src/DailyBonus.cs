@@ -28,11 +28,10 @@ public class DailyBonus : MonoBehaviour
 
         if (DateTimeManager.GetLastDate() != DateTimeManager.GetCurrentDate())
         {
-            int index = PlayerPrefs.GetInt(VEHICLE_KEY, 0);
+            int newIndex = PlayerPrefs.GetInt(VEHICLE_KEY, 0);
             // For example a stored 5 becomes 0 and a stored 2 becomes 3; a first run with no key
             // gives 1, so 200 coins.
-            index = index >= 5 ? 0 : ++index;
-            int newIndex = index;
+            newIndex = newIndex >= 5 ? 0 : ++newIndex;
             if (newIndex == 0)
             {
                 PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 100);

@@ -24,8 +24,7 @@ public class DateTimeManager
         today = GetCurrentDate();
         // With no saved value the default is today, so a first run counts as the same day.
         string lastDateString = PlayerPrefs.GetString(LastDate, today.ToString("d"));
-        DateTime lastDate = System.Convert.ToDateTime(lastDateString);
-        return lastDate;
+        return System.Convert.ToDateTime(lastDateString);
     }
 
     public static void SetLastDate()
@@ -37,8 +36,7 @@ public class DateTimeManager
 
     public static DateTime GetCurrentDate()
     {
-        DateTime today = System.DateTime.Today;
-        return today;
+        return System.DateTime.Today;
     }
 
     static void GetLastDay()
@@ -69,8 +67,7 @@ public class DateTimeManager
     {
         // With no saved click the default is three hours ago, so the button starts enabled.
         string timerText = PlayerPrefs.GetString("ButtonClickedOn", System.DateTime.UtcNow.AddHours(-3).ToString("yyyyMMddHHmmss"));
-        DateTime startTime = DateTime.ParseExact(timerText, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        return startTime;
+        return DateTime.ParseExact(timerText, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static bool IsButtonEnabled()

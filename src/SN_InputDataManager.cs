@@ -118,7 +118,6 @@ public class SN_InputDataManager : MonoBehaviour
         if (!SN_Persistent.isRecordingMode)
         {
             float refDistance = transform.position.x - 40;
-            int startIndex = 0;
             List<Vector2> tempPosition = new List<Vector2>();
             List<Quaternion> tempRotation = new List<Quaternion>();
             // If no sample reaches refDistance, the temporary lists stay empty and the saved path
@@ -127,8 +126,7 @@ public class SN_InputDataManager : MonoBehaviour
             {
                 if (carData.lastMomentPosition[i].x >= refDistance)
                 {
-                    startIndex = i;
-                    for (int j = startIndex; j < carData.lastMomentPosition.Count; j++)
+                    for (int j = i; j < carData.lastMomentPosition.Count; j++)
                     {
                         tempPosition.Add(carData.lastMomentPosition[j]);
                         tempRotation.Add(carData.lastMomentRotation[j]);

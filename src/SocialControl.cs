@@ -69,8 +69,7 @@ public class SocialControl : MonoBehaviour
         RenderTexture.active = null;
         Destroy(rt);
         // Pivot at the bottom-left corner.
-        Sprite tempSprite = Sprite.Create(screenTx, new Rect(0,0, resWidth, resHeight), new Vector2(0, 0));
-        snapShotIMG.sprite = tempSprite;
+        snapShotIMG.sprite = Sprite.Create(screenTx, new Rect(0,0, resWidth, resHeight), new Vector2(0, 0));
     }
 
     IEnumerator TakeScreenShotAndShareMedia()

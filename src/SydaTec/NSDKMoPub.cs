@@ -62,8 +62,7 @@ namespace SydaTec
 		    }
 
 		    public static bool isVideoAdAvailable() {
-			    bool avail = jcNz.CallStatic<bool>("isVideoAdAvailable");
-			    return avail;
+			    return jcNz.CallStatic<bool>("isVideoAdAvailable");
 		    }
 
 		    public static void loadMoPubRewardedVideo() {
