@@ -339,10 +339,7 @@ namespace UnityEngine
                 map[c] = i == 0 ? (c is RectTransform ? copy.AddComponent(c.GetType()) : copy.transform) : copy.AddComponent(c.GetType());
             }
             foreach (var child in source.transform.children)
-            {
-                var cc = CopyTree(child.gameObject, map);
-                cc.transform.SetParent(copy.transform, false);
-            }
+                CopyTree(child.gameObject, map).transform.SetParent(copy.transform, false);
             return copy;
         }
 
