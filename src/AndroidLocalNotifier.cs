@@ -13,11 +13,11 @@ public class AndroidLocalNotifier
         
         messageIndex = GetNewMessageIndex();
         
-        AndroidJavaClass unityClass = GetAppClass();
+        AndroidJavaClass notificationClass = GetAppClass();
 
         // The argument order must match the plugin's sendNotification parameters exactly, with the
         // id last.
-        unityClass.CallStatic("sendNotification", new object[] { titleText, messageText, bigIcon, smallIcon,
+        notificationClass.CallStatic("sendNotification", new object[] { titleText, messageText, bigIcon, smallIcon,
             subText,tickerText, notificationSound, secondAfter, messageIndex });
 
         // store the currently message indexes to the indexList, to cancel them on next game launch
@@ -29,10 +29,10 @@ public class AndroidLocalNotifier
 
     public static void CancelNotification ()
     {
-        AndroidJavaObject unityClass = GetAppClass();
+        AndroidJavaObject notificationClass = GetAppClass();
 
         // cancel old notifications and clears the list
-        unityClass.CallStatic ("CancelNotification", new object[] {PlayerPrefsX.GetIntArray ("indexList") });
+        notificationClass.CallStatic ("CancelNotification", new object[] {PlayerPrefsX.GetIntArray ("indexList") });
         // Ids from earlier launches are dropped after being cancelled.
         PlayerPrefs.DeleteKey ("indexList");
 
@@ -45,8 +45,7 @@ public class AndroidLocalNotifier
 
     private static AndroidJavaClass GetAppClass()
     {
-        AndroidJavaClass helperClass = new AndroidJavaClass("com.pluginvendor.notification_plugin.EasyLocalNotification");
-        return helperClass;
+        return new AndroidJavaClass("com.pluginvendor.notification_plugin.EasyLocalNotification");
     }
 
     // message index generator ,avoiding collision

@@ -47,15 +47,15 @@ public class CharacterSelectionInGame : MonoBehaviour
 		friends.Clear();
 		if (playerID == 0)
 		{
-			friends.AddRange(new string[2] { "OLIVIA", "JACK" });
+			friends.AddRange(new string[] { "OLIVIA", "JACK" });
 		}
 		else if (playerID == 1)
 		{
-			friends.AddRange(new string[2] { "OGGY", "JACK" });
+			friends.AddRange(new string[] { "OGGY", "JACK" });
 		}
 		else if (playerID == 2)
 		{
-			friends.AddRange(new string[2] { "OLIVIA", "OGGY" });
+			friends.AddRange(new string[] { "OLIVIA", "OGGY" });
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class DestroyAI : MonoBehaviour {
 		else
 		{
 			// playerCrash makes sure the particle and the one second destroy are queued only once.
-			if ((col.gameObject.CompareTag("DestroyZone") && !playerCrash))
+			if (col.gameObject.CompareTag("DestroyZone") && !playerCrash)
 			{
 				playerCrash = true;
 				carDestroyParticle.SetActive(true);
@@ -42,7 +42,7 @@ public class DestroyAI : MonoBehaviour {
 	/// A CrashPoint trigger removes the car after half a second.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D col){
-		if ((col.gameObject.CompareTag("CrashPoint") && !playerCrash))
+		if (col.gameObject.CompareTag("CrashPoint") && !playerCrash)
 		{
 			playerCrash = true;
 			Invoke("DestroyCar", 0.5f);

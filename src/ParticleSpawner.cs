@@ -60,10 +60,10 @@ public class ParticleSpawner : MonoBehaviour
                 // height, turned -90 degrees on X. It is skipped on low FPS.
                 if (GameManager.instance.isLowFPS() == false)
                 {
-                    ParticleSystem winParticle = GameObject.FindGameObjectWithTag("LoadObjs").transform.Find("FX/HighScoreFx").GetComponent<ParticleSystem>();
-                    winParticle.transform.position = new Vector3(transform.position.x + 20f, spawnpoint.position.y, spawnpoint.position.z);
-                    winParticle.transform.rotation = Quaternion.Euler(new Vector3(-90f, 0f, 0f));
-                    winParticle.Play();
+                    ParticleSystem highScoreFx = GameObject.FindGameObjectWithTag("LoadObjs").transform.Find("FX/HighScoreFx").GetComponent<ParticleSystem>();
+                    highScoreFx.transform.position = new Vector3(transform.position.x + 20f, spawnpoint.position.y, spawnpoint.position.z);
+                    highScoreFx.transform.rotation = Quaternion.Euler(new Vector3(-90f, 0f, 0f));
+                    highScoreFx.Play();
                 }
                 else
                 {

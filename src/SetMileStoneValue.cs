@@ -29,8 +29,8 @@ public class SetMileStoneValue : MonoBehaviour
         {
             // Shows the milestone 250 beyond the stored value; for example, a stored 500 shows
             // 750m.
-            int _t = PlayerPrefs.GetInt("Milestone") + 250;
-            milestext = _t.ToString()+"m";
+            int nextMilestone = PlayerPrefs.GetInt("Milestone") + 250;
+            milestext = nextMilestone.ToString()+"m";
             mileStoneText.text = milestext;
         }
     }

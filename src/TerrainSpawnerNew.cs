@@ -28,8 +28,8 @@ public class TerrainSpawnerNew : MonoBehaviour
         {
             if (spawnAmount < 3)
             {
-                GameObject obj = Instantiate(terrainPrefabs[spawnAmount]);
-                obj.transform.parent = groundContainer;
+                GameObject terrain = Instantiate(terrainPrefabs[spawnAmount]);
+                terrain.transform.parent = groundContainer;
                 // Re-read after each spawn so terrains lists every piece under the container.
                 terrains = groundContainer.GetComponentsInChildren<ZippyTerrain2D>();
                 spawnAmount++;

@@ -15,7 +15,7 @@ public class ThemeMerges : MonoBehaviour {
         }
         yield return null;
 
-        gameObject.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class ThemeMerges : MonoBehaviour {
         GameObject hideCanvas = GameObject.Find("/HideCanvas");
         Destroy(hideCanvas);
 
-        gameObject.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
 }
