@@ -31,7 +31,7 @@ public class DailyBonus : MonoBehaviour
             int newIndex = PlayerPrefs.GetInt(VEHICLE_KEY, 0);
             // For example a stored 5 becomes 0 and a stored 2 becomes 3; a first run with no key
             // gives 1, so 200 coins.
-            newIndex = newIndex >= 5 ? 0 : ++newIndex;
+            newIndex = newIndex >= 5 ? 0 : newIndex + 1;
             if (newIndex == 0)
             {
                 PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 100);

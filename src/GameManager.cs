@@ -1357,8 +1357,8 @@ public class GameManager : MonoBehaviour
     {
         if(selectedCharacterIndex == 0)
         {
-            // voiceCycleIndex counts up to the voice array length and then back to 0. AddCoin only plays a
-            // voice when voiceCycleIndex is 0, so voices play once per cycle.
+            // voiceCycleIndex counts up to the voice array length and then back to 0. AddCoin only
+            // plays a voice when voiceCycleIndex is 0, so voices play once per cycle.
             if (voiceCycleIndex < motuvoice.Length)
             {
                 ++voiceCycleIndex;
